@@ -1,0 +1,10 @@
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework;
+
+namespace JKTG.Menu.Library
+{
+	public interface IPage
+	{
+		void Draw();
+	}
+}

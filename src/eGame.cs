@@ -1,0 +1,11 @@
+using System;
+
+namespace JKTG
+{
+    public enum eGame
+    {
+        MultiCar,
+        Memory,
+        Runner
+    }
+}
