@@ -73,7 +73,7 @@ namespace JKTG
         /// <summary>
         /// The written value of the base directory. With a "/" at the end to easily add stuff
         /// </summary>
-        private string m_BaseDirectory = string.Format("{0}/",Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName));
+        private string m_BaseDirectory = string.Format("{0}/",Path.GetDirectoryName(AppContext.BaseDirectory));
         /// <summary>
         /// Gets and sets the base directory it is the variable m_BaseDirectory
         /// </summary>

@@ -116,6 +116,10 @@ namespace JKTG
 
         public void Save()
         {
+            // Without a chosen profile there is no file to save to.
+            if (Path == null)
+                return;
+
             XDocument xml = new XDocument(
                 new XDeclaration("1.0", "UTF-8", "yes"),
                     new XElement("Profile"));

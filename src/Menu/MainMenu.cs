@@ -43,7 +43,8 @@ namespace JKTG.Menu
             base.AddChoice("options", "6. Options");
             base.AddChoice("profile", "7. Profile");
             base.AddChoice("credits", "8. Credits");
-            base.AddChoice("exit", "9. Exit");
+            base.AddChoice("library", "9. Library");
+            base.AddChoice("exit", "10. Exit");
             base.SelectChoice += new OnSelectChoice(MainMenu_SelectChoice);
 
             if (SettingsMgr.Instance.IsFirstRun)
@@ -98,6 +99,9 @@ namespace JKTG.Menu
                     break;
                 case "credits":
                     Engine.Instance.ActiveState = new Credits();
+                    break;
+                case "library":
+                    Engine.Instance.ActiveState = new Library.Book();
                     break;
                 case "exit":
                     Engine.Instance.Game.Exit();

@@ -111,7 +111,7 @@ namespace JKTG.Menu
                         SettingsMgr.Instance.MusicIsEnabled = 
                         (choice.SelectedValue == "Yes");
                     if (!SettingsMgr.Instance.MusicIsEnabled)
-                        MP3Box.Instance.StopMusic();
+                        MP3MusicMgr.Instance.StopMusic();
                     break;
 
                 case "resolution":
@@ -142,10 +142,10 @@ namespace JKTG.Menu
                     break;
 
                 case "fullscreen":
-                    XNALib.Engine.Instance.Graphics.IsFullScreen =
-                        !XNALib.Engine.Instance.Graphics.IsFullScreen;
-                    XNALib.Engine.Instance.Graphics.ApplyChanges();
-                    SettingsMgr.Instance.IsFullScreen = XNALib.Engine.Instance.Graphics.IsFullScreen;
+                    Engine.Instance.Graphics.IsFullScreen =
+                        !Engine.Instance.Graphics.IsFullScreen;
+                    Engine.Instance.Graphics.ApplyChanges();
+                    SettingsMgr.Instance.IsFullScreen = Engine.Instance.Graphics.IsFullScreen;
                     break;
 
                 case "back":
@@ -166,7 +166,7 @@ namespace JKTG.Menu
             if (InputMgr.Instance.Keyboard.IsPressed(Keys.Escape))
             {
                 SettingsMgr.Instance.Save();
-                XNALib.Engine.Instance.ActiveState = Parent;
+                Engine.Instance.ActiveState = Parent;
             }
         }
 

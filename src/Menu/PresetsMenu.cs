@@ -91,7 +91,7 @@ namespace JKTG.Menu
         {
             // The preset is loaded before its name is stored and the player is saved.
             GlyphMgr.Instance.LoadPreset((GlyphPreset)button.Tag);
-            Engine.Instance.Audio.PlaySound((int)AudioMgr.eSfx.Select);
+            Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
             Player.Instance.LastUsedPreset = ((GlyphPreset)button.Tag).Name;
             Player.Instance.Save();
         }

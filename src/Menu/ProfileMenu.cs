@@ -25,7 +25,7 @@ namespace JKTG.Menu
             : base(Engine.Instance.SpriteBatch, "Memory/CardRomaji",
                 Engine.Instance.NativeArea.Width, Engine.Instance.NativeArea.Height, 150, 150)
         {
-            Texture = Common.str2Tex("Menu/MainMenuBG");
+            Texture = Common.str2Tex("Menu/mainMenuBG");
 
             TitleLocation = Common.CenterStringX(
                     TitleFont, TITLE, Engine.Instance.NativeArea.Width, 25);
@@ -68,7 +68,7 @@ namespace JKTG.Menu
                 // Any choice other than createNew is treated as a profile, so its Tag must hold a
                 // Player.
                 ProfileMgr.Instance.SetActivePlayer((Player)(choice.Tag));
-                XNALib.Engine.Instance.ActiveState = new MainMenu(false);
+                Engine.Instance.ActiveState = new MainMenu(false);
             }
         }
 
@@ -78,7 +78,7 @@ namespace JKTG.Menu
 
             if (InputMgr.Instance.Keyboard.IsPressed(Keys.Escape))
             {
-                XNALib.Engine.Instance.ActiveState = new MainMenu(false);
+                Engine.Instance.ActiveState = new MainMenu(false);
             }
         }
 

@@ -89,7 +89,7 @@ namespace JKTG.Menu
             if (selectedXML != string.Empty && LoadingScreen.Instance.LoadingScreenHasBeenDrawn)
             {
                 Engine.Instance.ActiveState = new JKTG.Games.Vocabulary.Level(selectedXML);
-                Engine.Instance.Audio.PlaySound((int)AudioMgr.eSfx.Select);
+                Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
             }
         }
 

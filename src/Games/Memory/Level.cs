@@ -458,7 +458,7 @@ namespace JKTG.Games.Memory
             else if (TurnPhase == eTurnPhase.EndOfTurn)
             {
                 //Let's wait for the fade to finish
-                if (Card1.FlipStatus == Card2.FlipStatus && Card1.FlipStatus == Card.eFlipStatus.Done)
+                if (Card1.FlipStatus == Card2.FlipStatus && Card1.FlipStatus == Card.eFlipStatus.None)
                 {
                     //clear stuff
                     Card1 = null;

@@ -68,12 +68,12 @@ namespace JKTG.Games.Memory
             if (InputMgr.Instance.Keyboard.IsPressed(Keys.R))
             {
                 Level.Instance.Restart();
-                XNALib.Engine.Instance.ActiveState = Level.Instance;
+                Engine.Instance.ActiveState = Level.Instance;
             }
             // Go back to menu?
             else if (InputMgr.Instance.Keyboard.AnyKeyIsPressed)
             {
-                XNALib.Engine.Instance.ActiveState = new MainMenu(true);
+                Engine.Instance.ActiveState = new MainMenu(true);
             }
         }
 

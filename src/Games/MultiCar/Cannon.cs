@@ -63,7 +63,7 @@ namespace JKTG.Games.MultiCar
                 // ready.
                 if (this.ShootDelayTimer.IsDone)
                 {
-                    Engine.Instance.Audio.PlaySound(Sounds.Names.Impact);
+                    Engine.Instance.Audio.PlaySound(AudioConstants.Reload01);
                 }
             }
 
@@ -91,7 +91,7 @@ namespace JKTG.Games.MultiCar
             // Skips the remaining reload. The sound is played here because Update will not play it
             // for a timer that is already done.
             this.ShootDelayTimer.IsDone = true;
-            Engine.Instance.Audio.PlaySound(Sounds.Names.Impact);
+            Engine.Instance.Audio.PlaySound(AudioConstants.Reload01);
         }
 
         public void Draw()

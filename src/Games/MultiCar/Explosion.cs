@@ -16,7 +16,7 @@ namespace JKTG.Games.MultiCar
             this.IsExploding = true;
             this.ExplosionSprite.Location = location;
 
-            Engine.Instance.Audio.PlaySound(Sounds.Names.Bang);
+            Engine.Instance.Audio.PlaySound(AudioConstants.Explosion01);
         }
 
         public void Update(GameTime gameTime)

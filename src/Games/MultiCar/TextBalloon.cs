@@ -12,7 +12,7 @@ namespace JKTG.Games.MultiCar
     /// </summary>
     public class TextBalloon
     {
-        static Texture2D Texture = Common.str2Tex("Shared/textBalloon_128x96_4");
+        static Texture2D Texture = Common.str2Tex("shared/textBalloon_128x96_4");
         /// <summary>
         /// One 128x96 balloon per frame of the texture, indexed by (int)Car.eScreenLocation, so the
         /// enum order must match the frame order here.
@@ -169,7 +169,7 @@ namespace JKTG.Games.MultiCar
         {
             Engine.Instance.SpriteBatch.Draw(Texture, Location, SourceRect, DrawColor);
 
-            if (Level.Instance.LanguageDirection == Language.eDirection.TextFollowsKana)
+            if (Level.Instance.LanguageDirection == eLanguageDirection.Glyph2Rom)
             {
                 Glyph.Draw(Location, GlyphDrawSize);
             }

@@ -175,7 +175,7 @@ namespace JKTG.Games.Runner
             this.Enemies.ForEach(e => e.UpdateAnimationSpeed());
             // Toggling visibility closes the popup menu after a choice.
             this.EnemyVelocityButtons.ForEach(b => b.IsVisible = !b.IsVisible);
-            Engine.Instance.Audio.PlaySound(eAudioId.Click);
+            Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
         }
 
         private void BtnSpeedSetting_Click(Button button)
@@ -185,19 +185,19 @@ namespace JKTG.Games.Runner
             Player.Instance.Settings.Runners.SpawnSpeed = Instance.SpawnSpeed = (eSpawnSpeed)button.Tag;
             Player.Instance.Save();
             SpeedButtons.ForEach(b => b.IsVisible = !b.IsVisible);
-            Engine.Instance.Audio.PlaySound(eAudioId.Click);
+            Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
         }
 
         private void BtnEnemyVelocity_Click(Button button)
         {
             this.EnemyVelocityButtons.ForEach(b => b.IsVisible = !b.IsVisible);
-            Engine.Instance.Audio.PlaySound(eAudioId.Click);
+            Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
         }
 
         private void BtnSpeed_Click(Button button)
         {
             SpeedButtons.ForEach(b => b.IsVisible = !b.IsVisible);
-            Engine.Instance.Audio.PlaySound(eAudioId.Click);
+            Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
         }
 
         private Enemy GetNearestEnemy()
@@ -311,8 +311,9 @@ namespace JKTG.Games.Runner
 
             Spawners.ForEach(s => s.Update(gameTime));
 
-            // enemies
-            Enemies.ForEach(e => e.Update(gameTime));
+            // enemies; a copy is walked, since an enemy that dies at its destination may make the
+            // level spawn new ones into the list
+            Enemies.ToList().ForEach(e => e.Update(gameTime));
             // The enemy list is pruned after updating, because an enemy can dispose itself during
             // its own update.
             Enemies.RemoveAll(e => e.IsDisposed);

@@ -1,0 +1,9 @@
+namespace JKTG
+{
+    /// <summary>
+    /// Marks a mini-game level.
+    /// </summary>
+    public interface IGame
+    {
+    }
+}
