@@ -1,5 +1,4 @@
 // Stand-in for the maker's XNALib (written from the game's calls, not from the original).
-using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework.Audio;
 
@@ -13,7 +12,6 @@ namespace XNALib
     {
         private readonly Dictionary<int, SoundEffect> Sounds = new Dictionary<int, SoundEffect>();
         private static readonly Dictionary<string, SoundEffect> Loaded = new Dictionary<string, SoundEffect>();
-        private bool AudioFailureLogged;
 
         /// <summary>Loads Content/&lt;contentName&gt;.wav (once per name) and files it under the id.</summary>
         public void AddSound(int id, string contentName)
@@ -21,16 +19,7 @@ namespace XNALib
             SoundEffect effect;
             if (!Loaded.TryGetValue(contentName, out effect) || effect.IsDisposed)
             {
-                string path = Common.FindContentFile(contentName, ".wav");
-                try
-                {
-                    effect = SoundEffect.FromFile(path);
-                }
-                catch (NoAudioHardwareException e)
-                {
-                    LogAudioFailure(e);
-                    return;
-                }
+                effect = SoundEffect.FromFile(Common.FindContentFile(contentName, ".wav"));
                 Loaded[contentName] = effect;
             }
             Sounds[id] = effect;
@@ -42,26 +31,7 @@ namespace XNALib
             SoundEffect effect;
             if (!Sounds.TryGetValue(id, out effect) || effect.IsDisposed)
                 return;
-            try
-            {
-                effect.Play();
-            }
-            catch (NoAudioHardwareException e)
-            {
-                LogAudioFailure(e);
-            }
-            catch (InstancePlayLimitException)
-            {
-                // Every voice is busy; this one sound is skipped.
-            }
-        }
-
-        private void LogAudioFailure(Exception e)
-        {
-            if (AudioFailureLogged)
-                return;
-            AudioFailureLogged = true;
-            CrashLogger.Instance.Log("No audio output; sounds stay silent. " + e.Message);
+            effect.Play();
         }
     }
 }

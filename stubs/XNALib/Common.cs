@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using XNALib.Controls;
@@ -113,34 +112,11 @@ namespace XNALib
         }
 
         /// <summary>
-        /// The path of Content/&lt;name&gt;&lt;extension&gt;. The original game ran on a file system that
-        /// ignores case, so when the exact name is missing a match differing only in case is used.
+        /// The path of Content/&lt;name&gt;&lt;extension&gt; in the game's folder.
         /// </summary>
         internal static string FindContentFile(string name, string extension)
         {
-            string relative = name.Replace('\\', '/') + extension;
-            string exact = Path.Combine(ContentFolder, relative);
-            if (File.Exists(exact))
-                return exact;
-
-            string current = ContentFolder;
-            foreach (string part in relative.Split('/'))
-            {
-                if (!Directory.Exists(current))
-                    break;
-                string match = Directory.EnumerateFileSystemEntries(current)
-                    .FirstOrDefault(e => string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase));
-                if (match == null)
-                {
-                    current = null;
-                    break;
-                }
-                current = match;
-            }
-            if (current != null && File.Exists(current))
-                return current;
-
-            throw new FileNotFoundException(string.Format("Content \"{0}\" not found (looked for {1}).", name, exact), exact);
+            return Path.Combine(ContentFolder, name + extension);
         }
     }
 }

@@ -18,7 +18,6 @@ namespace XNALib
     {
         private const string FontFile = "Fonts/DejaVuSans.ttf";
         private const string SizeTable = "Fonts/sizes.txt";
-        private const int DefaultPixelHeight = 24;
         private const char FirstChar = ' ', LastChar = '~';
         private const int Padding = 1;
 
@@ -30,34 +29,25 @@ namespace XNALib
             return Build(device, PixelHeightFor(name));
         }
 
-        /// <summary>The height the size table gives for the name, or 24 when it has none.</summary>
+        /// <summary>The height the size table gives for the name.</summary>
         private static int PixelHeightFor(string name)
         {
             if (m_Sizes == null)
             {
                 Dictionary<string, int> sizes = new Dictionary<string, int>();
                 string path = Path.Combine(Common.ContentFolder, SizeTable);
-                if (File.Exists(path))
+                foreach (string raw in File.ReadAllLines(path))
                 {
-                    foreach (string raw in File.ReadAllLines(path))
-                    {
-                        string line = raw.Trim();
-                        if (line.Length == 0 || line.StartsWith("#"))
-                            continue;
-                        int split = line.LastIndexOfAny(new[] { ' ', '\t' });
-                        int height;
-                        if (split > 0 && int.TryParse(line.Substring(split + 1), NumberStyles.Integer, CultureInfo.InvariantCulture, out height) && height > 0)
-                            sizes[line.Substring(0, split).Trim()] = height;
-                    }
+                    string line = raw.Trim();
+                    if (line.Length == 0 || line.StartsWith("#"))
+                        continue;
+                    int split = line.LastIndexOfAny(new[] { ' ', '\t' });
+                    sizes[line.Substring(0, split).Trim()] = int.Parse(line.Substring(split + 1), CultureInfo.InvariantCulture);
                 }
                 m_Sizes = sizes;
             }
 
-            int size;
-            if (m_Sizes.TryGetValue(name, out size))
-                return size;
-            CrashLogger.Instance.Log(string.Format("Font \"{0}\" has no line in Content/{1}; using {2} px.", name, SizeTable, DefaultPixelHeight));
-            return DefaultPixelHeight;
+            return m_Sizes[name];
         }
 
         private static unsafe SpriteFont Build(GraphicsDevice device, int pixelHeight)
@@ -66,8 +56,6 @@ namespace XNALib
             {
                 string path = Path.Combine(Common.ContentFolder, FontFile);
                 m_FontInfo = StbTrueType.CreateFont(File.ReadAllBytes(path), 0);
-                if (m_FontInfo == null)
-                    throw new InvalidDataException(string.Format("{0} is not a usable TrueType font.", path));
             }
             StbTrueType.stbtt_fontinfo info = m_FontInfo;
 

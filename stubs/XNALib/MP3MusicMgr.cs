@@ -51,24 +51,16 @@ namespace XNALib
                 return;
 
             StopPlaying();
-            try
+            SoundEffect song;
+            if (!Songs.TryGetValue(name, out song) || song.IsDisposed)
             {
-                SoundEffect song;
-                if (!Songs.TryGetValue(name, out song) || song.IsDisposed)
-                {
-                    song = SoundEffect.FromFile(Common.FindContentFile("Music/" + name, ".wav"));
-                    Songs[name] = song;
-                }
-                Playing = song.CreateInstance();
-                Playing.IsLooped = true;
-                Playing.Play();
-                PlayingName = name;
+                song = SoundEffect.FromFile(Common.FindContentFile("Music/" + name, ".wav"));
+                Songs[name] = song;
             }
-            catch (NoAudioHardwareException e)
-            {
-                CrashLogger.Instance.Log("No audio output; music stays silent. " + e.Message);
-                Playing = null;
-            }
+            Playing = song.CreateInstance();
+            Playing.IsLooped = true;
+            Playing.Play();
+            PlayingName = name;
         }
 
         /// <summary>Stops the music until the next PlayMusic.</summary>
