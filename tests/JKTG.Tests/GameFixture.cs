@@ -85,6 +85,8 @@ namespace JKTG.Tests
         {
             TimeSpan elapsed = TimeSpan.FromMilliseconds(elapsedMS);
             Total += elapsed;
+            // As the game's own loop does, so that finished sounds are given back.
+            FrameworkDispatcher.Update();
             XNALib.InputMgr.Instance.Update(keyboard, mouse);
             Engine.Instance.ActiveState.Update(new GameTime(Total, elapsed));
             Engine.Instance.SpriteBatch.Begin();

@@ -70,14 +70,18 @@ namespace JKTG.Games.Memory
 
         private Card PickRandomCard()
         {
-            // The Perfect AI never picks a card it already knows when guessing.
+            // The Perfect AI never picks a card it already knows when guessing, nor its first pick
+            // again; when only the first pick's known partner is left, it takes that one.
             if (AIType == eAI.Perfect)
             {
                 List<Card> cardsToChooseFrom = new List<Card>(Level.Instance.AvailableCards);
                 //Removing Known cards from the AI Choosing List
                 cardsToChooseFrom.SubstractList<Card>(KnownCards);
+                cardsToChooseFrom.Remove(FirstPickedCard);
 
-                return cardsToChooseFrom.GetRandomItem();
+                if (cardsToChooseFrom.Count > 0)
+                    return cardsToChooseFrom.GetRandomItem();
+                return ProcessRandomValidCard();
             }
             else
             {

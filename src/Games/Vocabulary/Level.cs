@@ -724,7 +724,7 @@ namespace JKTG.Games.Vocabulary
 				{
 					if( !SpaceSensitive)
 					{
-						if (InputTranslation == lcTranslation.Replace(" ", ""))
+						if (lcInputTranslation == lcTranslation.Replace(" ", ""))
 						{
 							InputTranslation = lcTranslation;
 							return time;

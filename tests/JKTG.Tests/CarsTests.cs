@@ -1,0 +1,144 @@
+using System;
+using System.Linq;
+using JKTG.Games.MultiCar;
+using JKTG.Menu;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using XNALib;
+using Xunit;
+
+namespace JKTG.Tests
+{
+    [Collection("Game")]
+    public class CarsTests
+    {
+        readonly GameFixture Game;
+
+        public CarsTests(GameFixture game)
+        {
+            Game = game;
+        }
+
+        /// <summary>
+        /// Opens Cars from the main menu with all kana and runs frames until cars drive and a
+        /// target glyph is shown.
+        /// </summary>
+        void Start()
+        {
+            Player.Instance.Settings.Cars.CarVelocityModifier = 0;
+            Engine.Instance.ActiveState = new MainMenu(false);
+            Game.Press(Keys.D2);
+            LevelSelect select = Assert.IsType<LevelSelect>(Engine.Instance.ActiveState);
+            int idx = select.Choices.FindIndex(c => c.Name == "allKana");
+            while (select.SelectedIdx != idx)
+                Game.Press(Keys.Down);
+            Game.Press(Keys.Enter);
+            Assert.Same(Level.Instance, Engine.Instance.ActiveState);
+            for (int i = 0; i < 100 && (Level.Instance.Cars.Count < 4 || Level.Instance.GlyphToShoot == null); i++)
+                Game.Wait(1);
+            Assert.NotNull(Level.Instance.GlyphToShoot);
+        }
+
+        /// <summary>
+        /// A car that fits and whose box centre lies in no other car's box, so a click there hits it.
+        /// Runs frames until the cars have moved into such a place.
+        /// </summary>
+        Car FindCar(Func<Car, bool> fits)
+        {
+            for (int i = 0; i < 600; i++)
+            {
+                Car car = Level.Instance.Cars.FirstOrDefault(c => !c.IsDisposed && fits(c) &&
+                    Level.Instance.Cars.All(o => o == c || !o.AABB.Contains(c.AABB.Center)));
+                if (car != null)
+                    return car;
+                Game.Wait(1);
+            }
+            throw new Exception("no car fits");
+        }
+
+        static MouseState Mouse(Car car, bool left, bool right = false)
+        {
+            Vector2 at = car.AABB.Center.ToVector2() * Mouse2.Scale;
+            return new MouseState((int)at.X, (int)at.Y, 0, left ? ButtonState.Pressed : ButtonState.Released,
+                ButtonState.Released, right ? ButtonState.Pressed : ButtonState.Released, ButtonState.Released, ButtonState.Released);
+        }
+
+        [Fact]
+        public void ShootingTheCarWithTheTargetGlyphGivesFiveAndTheButtonMustBeReleased()
+        {
+            Game.Run(() =>
+            {
+                Start();
+                string target = Level.Instance.GlyphToShoot.Romaji;
+                Car good = FindCar(c => c.Glyph.Romaji == target);
+                Car other = FindCar(c => c != good);
+                int sp = Player.Instance.StudyPoints;
+
+                Game.Frame(new KeyboardState(), Mouse(good, true));
+                Assert.Equal(sp + 5, Player.Instance.StudyPoints);
+                Assert.True(good.IsDisposed);
+
+                // Still held, swept over another car: no shot.
+                Game.Frame(new KeyboardState(), Mouse(other, true));
+                Assert.False(other.IsDisposed);
+                Assert.Equal(sp + 5, Player.Instance.StudyPoints);
+                Game.Press(Keys.Escape);
+                Assert.IsType<MainMenu>(Engine.Instance.ActiveState);
+            });
+        }
+
+        [Fact]
+        public void AWrongCarCostsTwoShowsABalloonAndTheCannonReloadsForThreeSeconds()
+        {
+            Game.Run(() =>
+            {
+                Start();
+                string target = Level.Instance.GlyphToShoot.Romaji;
+                Car wrong = FindCar(c => c.Glyph.Romaji != target);
+                int sp = Player.Instance.StudyPoints;
+                int balloons = Level.Instance.TextBalloons.Count;
+
+                Game.Frame(new KeyboardState(), Mouse(wrong, true));
+                Game.Frame(new KeyboardState(), Mouse(wrong, false));
+                Assert.Equal(sp - 2, Player.Instance.StudyPoints);
+                Assert.True(wrong.IsDisposed);
+                Assert.Equal(balloons + 1, Level.Instance.TextBalloons.Count);
+
+                Car next = FindCar(c => true);
+                Game.Frame(new KeyboardState(), Mouse(next, true));
+                Game.Frame(new KeyboardState(), Mouse(next, false));
+                Assert.False(next.IsDisposed);
+
+                Game.Wait(190);
+                next = FindCar(c => true);
+                Game.Frame(new KeyboardState(), Mouse(next, true));
+                Assert.True(next.IsDisposed);
+                Game.Press(Keys.Escape);
+            });
+        }
+
+        [Fact]
+        public void ARightClickHintCostsOneOncePerCarAndNeedsPoints()
+        {
+            Game.Run(() =>
+            {
+                Start();
+                Car car = FindCar(c => true);
+                Player.Instance.StudyPoints = 0;
+                Game.Frame(new KeyboardState(), Mouse(car, false, true));
+                Game.Frame(new KeyboardState(), Mouse(car, false));
+                Assert.Equal(0, Player.Instance.StudyPoints);
+
+                Player.Instance.StudyPoints = 10;
+                for (int i = 0; i < 2; i++)
+                {
+                    Game.Frame(new KeyboardState(), Mouse(car, false, true));
+                    Game.Frame(new KeyboardState(), Mouse(car, false));
+                    Assert.Equal(9, Player.Instance.StudyPoints);
+                }
+                Assert.False(car.IsDisposed);
+                Game.Press(Keys.Escape);
+            });
+        }
+    }
+}

@@ -1,0 +1,185 @@
+using System.Collections.Generic;
+using System.Linq;
+using JKTG.Games.Vocabulary;
+using JKTG.Menu;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using XNALib;
+using XNALib.Controls;
+using Xunit;
+
+namespace JKTG.Tests
+{
+    [Collection("Game")]
+    public class VocabularyTests
+    {
+        readonly GameFixture Game;
+
+        public VocabularyTests(GameFixture game)
+        {
+            Game = game;
+        }
+
+        /// <summary>
+        /// Opens the word list menu from the main menu, clicks the shipped list's button and runs
+        /// frames until the loading screen has been drawn and the level is open.
+        /// </summary>
+        Level Start(bool caseSensitive = false, bool spaceSensitive = true, bool allowSwap = false)
+        {
+            VocabularySettings settings = Player.Instance.Settings.Vocabulary;
+            settings.Mode = Level.eMode.Type;
+            settings.TranslateKana = true;
+            settings.AutoClearInput = true;
+            settings.RecycleBadEntries = false;
+            settings.PracticeBadWords = false;
+            settings.CaseSensitive = caseSensitive;
+            settings.SpaceSensitive = spaceSensitive;
+            settings.AllowSwap = allowSwap;
+            Engine.Instance.ActiveState = new MainMenu(false);
+            Game.Press(Keys.D4);
+            Assert.IsType<SelectVocWordList>(Engine.Instance.ActiveState);
+            Button list = ControlMgr.Instance.Controls.OfType<Button>().Single(b => (string)b.Tag == "BasicWords.xml");
+            Game.Click(list.AABB.Center.ToVector2() * Mouse2.Scale);
+            for (int i = 0; i < 5 && !(Engine.Instance.ActiveState is Level); i++)
+                Game.Frame();
+            return Assert.IsType<Level>(Engine.Instance.ActiveState);
+        }
+
+        /// <summary>Types the text key by key; upper case letters with Shift held.</summary>
+        void TypeText(string text)
+        {
+            foreach (char c in text)
+            {
+                Keys key = (Keys)char.ToUpperInvariant(c);
+                if (char.IsUpper(c))
+                    Game.Frame(Keys.LeftShift, key);
+                else
+                    Game.Frame(key);
+                Game.Frame();
+            }
+        }
+
+        [Fact]
+        public void TheRomajiThenTheTranslationTypedWithEnterGiveTwoEach()
+        {
+            Game.Run(() =>
+            {
+                Start();
+                Word word = WordsMgr.Instance.SelectedWord;
+                int sp = Player.Instance.StudyPoints;
+
+                TypeText(word.Romaji);
+                Game.Press(Keys.Enter);
+                Assert.Equal(sp + 2, Player.Instance.StudyPoints);
+
+                TypeText(word.Translations[0].Translation.ToLowerInvariant());
+                Game.Press(Keys.Enter);
+                Assert.Equal(sp + 4, Player.Instance.StudyPoints);
+                Game.Press(Keys.Escape);
+                Assert.IsType<MainMenu>(Engine.Instance.ActiveState);
+            });
+        }
+
+        [Fact]
+        public void TheRangeMenuAppliesTheTypedAndSteppedRange()
+        {
+            Game.Run(() =>
+            {
+                Level level = Start();
+                Button range = ControlMgr.Instance.Controls.OfType<Button>().Single(b => b.Location == new Vector2(130, Engine.Instance.NativeArea.Height - 42));
+                Game.Click(range.AABB.Center.ToVector2() * Mouse2.Scale);
+                Assert.IsType<WordRangeMenu>(Engine.Instance.ActiveState);
+
+                Game.Click(new Vector2(580, 400) * Mouse2.Scale);   // Start box
+                Game.Press(Keys.Back);
+                Game.Type("3");
+                Game.Click(new Vector2(700, 400) * Mouse2.Scale);   // End box: 11
+                Game.Press(Keys.Down, Keys.Right, Keys.Right);      // 1, kept at Start's 3, then 5
+                Game.Press(Keys.Enter);
+
+                Assert.Same(level, Engine.Instance.ActiveState);
+                Assert.Equal(2, WordsMgr.Instance.RangeStart);
+                Assert.Equal(4, WordsMgr.Instance.RangeEnd);
+                Assert.Equal(3, WordsMgr.Instance.AvailableWordCnt);
+                Assert.Equal("1 / 3", WordsMgr.Instance.WordCountingSB.ToString());
+                Game.Press(Keys.Escape);
+            });
+        }
+
+        [Fact]
+        public void ARoundOverARangeShowsEachWordOnceAndNeverTwiceInARow()
+        {
+            Game.Run(() =>
+            {
+                WordsMgr.Instance.LoadXML("BasicWords.xml");
+                Assert.Equal(11, WordsMgr.Instance.AllWordCnt);
+                WordsMgr.Instance.ApplyRange(2, 4);
+                Assert.Equal(3, WordsMgr.Instance.AllWordsInRangeCnt);
+
+                Word first = WordsMgr.Instance.SelectedWord;
+                Assert.NotSame(first, WordsMgr.Instance.NextWord(true));
+                Assert.Equal(3, WordsMgr.Instance.AvailableWordCnt);
+
+                List<string> seen = new List<string>();
+                for (int i = 1; i <= 3; i++)
+                {
+                    Assert.Equal(i + " / 3", WordsMgr.Instance.WordCountingSB.ToString());
+                    seen.Add(WordsMgr.Instance.SelectedWord.Romaji);
+                    WordsMgr.Instance.NextWord(false);
+                }
+                Assert.False(WordsMgr.Instance.HasWordsAvailable);
+                Assert.Equal(new[] { "mizu", "sakana", "sushi" }, seen.OrderBy(r => r));
+            });
+        }
+
+        [Fact]
+        public void ARestartWithBadWordsKeepsOnlyTheMissedWordsUntilAllAreRight()
+        {
+            Game.Run(() =>
+            {
+                WordsMgr.Instance.LoadXML("BasicWords.xml");
+                WordsMgr.Instance.ApplyRange(0, 3);
+                Word missed = WordsMgr.Instance.SelectedWord;
+                missed.WasAnsweredCorrectlyThisRound = false;
+                for (int i = 0; i < 4; i++)
+                    WordsMgr.Instance.NextWord(false);
+
+                WordsMgr.Instance.Restart(true);
+                Assert.Equal(1, WordsMgr.Instance.AvailableWordCnt);
+                Assert.Same(missed, WordsMgr.Instance.SelectedWord);
+                Assert.True(missed.WasAnsweredCorrectlyThisRound);
+
+                WordsMgr.Instance.NextWord(false);
+                WordsMgr.Instance.Restart(true);
+                Assert.Equal(4, WordsMgr.Instance.AvailableWordCnt);
+            });
+        }
+
+        [Theory]
+        [InlineData(0, "CAT", false, true, false, true)]
+        [InlineData(0, "CAT", true, true, false, false)]
+        [InlineData(1, "dgo", false, true, true, true)]
+        [InlineData(1, "dgo", false, true, false, false)]
+        [InlineData(1, "gdo", false, true, true, false)]       // two swaps away
+        [InlineData(10, "thankyou", false, false, false, true)]
+        [InlineData(10, "thankyou", false, true, false, false)]
+        [InlineData(10, "thank you", true, false, false, true)] // the exact answer, case- but not space-sensitive
+        public void TheTranslationIsCheckedByTheCaseSpaceAndSwapSettings(int wordIdx, string typed, bool caseSensitive, bool spaceSensitive, bool allowSwap, bool accepted)
+        {
+            Game.Run(() =>
+            {
+                Level level = Start(caseSensitive, spaceSensitive, allowSwap);
+                WordsMgr.Instance.ApplyRange(wordIdx, wordIdx);
+                level.Restart(false);
+                TypeText(WordsMgr.Instance.SelectedWord.Romaji);
+                Game.Press(Keys.Enter);
+                int sp = Player.Instance.StudyPoints;
+
+                TypeText(typed);
+                Game.Press(Keys.Enter);
+                Assert.Equal(accepted ? sp + 2 : sp - 1, Player.Instance.StudyPoints);
+                Game.Press(Keys.Escape);
+            });
+        }
+    }
+}
