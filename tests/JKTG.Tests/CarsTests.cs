@@ -28,11 +28,7 @@ namespace JKTG.Tests
             Player.Instance.Settings.Cars.CarVelocityModifier = 0;
             Engine.Instance.ActiveState = new MainMenu(false);
             Game.Press(Keys.D2);
-            LevelSelect select = Assert.IsType<LevelSelect>(Engine.Instance.ActiveState);
-            int idx = select.Choices.FindIndex(c => c.Name == "allKana");
-            while (select.SelectedIdx != idx)
-                Game.Press(Keys.Down);
-            Game.Press(Keys.Enter);
+            Game.Choose(Assert.IsType<LevelSelect>(Engine.Instance.ActiveState), "All Kana");
             Assert.Same(Level.Instance, Engine.Instance.ActiveState);
             for (int i = 0; i < 100 && (Level.Instance.Cars.Count < 4 || Level.Instance.GlyphToShoot == null); i++)
                 Game.Wait(1);

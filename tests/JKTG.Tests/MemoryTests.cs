@@ -27,11 +27,7 @@ namespace JKTG.Tests
             Player.Instance.Settings.Memory.AIType = ai;
             Engine.Instance.ActiveState = new MainMenu(false);
             Game.Press(Keys.D3);
-            LevelSelect select = Assert.IsType<LevelSelect>(Engine.Instance.ActiveState);
-            int idx = select.Choices.FindIndex(c => c.Name == "allHiragana");
-            while (select.SelectedIdx != idx)
-                Game.Press(Keys.Down);
-            Game.Press(Keys.Enter);
+            Game.Choose(Assert.IsType<LevelSelect>(Engine.Instance.ActiveState), "All Hiragana");
             return Assert.IsType<Level>(Engine.Instance.ActiveState);
         }
 

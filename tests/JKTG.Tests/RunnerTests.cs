@@ -29,11 +29,7 @@ namespace JKTG.Tests
             Player.Instance.Settings.Runners.EnemyVelocityModifier = 0;
             Engine.Instance.ActiveState = new MainMenu(false);
             Game.Press(Keys.D1);
-            LevelSelect select = Assert.IsType<LevelSelect>(Engine.Instance.ActiveState);
-            int idx = select.Choices.FindIndex(c => c.Name == "allKana");
-            while (select.SelectedIdx != idx)
-                Game.Press(Keys.Down);
-            Game.Press(Keys.Enter);
+            Game.Choose(Assert.IsType<LevelSelect>(Engine.Instance.ActiveState), "All Kana");
             Assert.Same(Level.Instance, Engine.Instance.ActiveState);
             for (int i = 0; i < 60 && Level.Instance.ActiveEnemy == null; i++)
                 Game.Wait(1, 500);
