@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using JKTG.Games.Vocabulary;
 using JKTG.Menu;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using XNALib;
 using XNALib.Controls;
@@ -178,6 +180,40 @@ namespace JKTG.Tests
                 TypeText(typed);
                 Game.Press(Keys.Enter);
                 Assert.Equal(accepted ? sp + 2 : sp - 1, Player.Instance.StudyPoints);
+                Game.Press(Keys.Escape);
+            });
+        }
+
+        [Fact]
+        public void InImageModeAWrongImageCostsOneAndTheShownWordsImageGivesFiveAndEndsTheTurn()
+        {
+            Game.Run(() =>
+            {
+                Level level = Start();
+                WordsMgr.Instance.ApplyRange(3, 4);   // mizu and sakana
+                Vector2 mode = ControlMgr.Instance.Controls.OfType<StateButton>().Single(b => b.Location == new Vector2(10, Engine.Instance.NativeArea.Height - 42)).AABB.Center.ToVector2() * Mouse2.Scale;
+                Keys[] cellKeys = { Keys.D1, Keys.D2, Keys.D3, Keys.D4, Keys.D6, Keys.D7, Keys.D8, Keys.D9 };
+                // Each switch draws a new word and grid at random, so it is tried several times.
+                for (int i = 0; i < 12; i++)
+                {
+                    if (level.Mode == Level.eMode.ImageSelect)
+                        Game.Click(mode);
+                    Game.Frame(new KeyboardState(), new MouseState((int)mode.X, (int)mode.Y, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
+                    Game.Click(mode);
+                    Assert.Equal(Level.eMode.ImageSelect, level.Mode);
+                    List<Texture2D> images = (List<Texture2D>)typeof(Level).GetField("Images", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(level);
+                    List<Texture2D> correct = WordsMgr.Instance.SelectedWord.CorrectImages;
+                    int right = images.FindIndex(image => correct.Contains(image));
+                    Assert.NotEqual(-1, right);
+                    int sp = Player.Instance.StudyPoints;
+
+                    Game.Press(cellKeys[images.FindIndex(image => !correct.Contains(image))]);
+                    Assert.Equal(sp - 1, Player.Instance.StudyPoints);
+                    Game.Press(cellKeys[right]);
+                    Assert.Equal(sp + 4, Player.Instance.StudyPoints);
+                    Assert.Single(images, image => image != null);
+                    Game.Frame();
+                }
                 Game.Press(Keys.Escape);
             });
         }

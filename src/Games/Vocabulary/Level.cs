@@ -337,8 +337,8 @@ namespace JKTG.Games.Vocabulary
 
 			Player.Instance.Settings.Vocabulary.Mode = Mode;
 			Player.Instance.Save();
-			// Moving to the next word first rebuilds the input or the image grid for the new mode,
-			// then the round restarts.
+			// NextWord resets the turn for the new mode, then the round restarts with a new word,
+			// for which Restart rebuilds the input or the image grid.
 			NextWord();
 			Restart(false);
 			Engine.Instance.Audio.PlaySound(6);
@@ -396,6 +396,8 @@ namespace JKTG.Games.Vocabulary
 			PerfectWordCnt = 0;
 			if (!TranslateKana)
 			{ GiveRomaji(); }
+			if (Mode == Level.eMode.ImageSelect)
+			{ SetImages(); }
 		}
 
 		/// <summary>
