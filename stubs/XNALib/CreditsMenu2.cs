@@ -47,12 +47,12 @@ namespace XNALib
         /// <summary>Adds a title line (an empty title adds a blank line of title height).</summary>
         public void AddCreditTitle(string title)
         {
-            Lines.Add(new Line { Text = title ?? string.Empty, IsTitle = true });
+            Lines.Add(new Line { Text = title, IsTitle = true });
         }
 
         public void AddCredit(string credit)
         {
-            Lines.Add(new Line { Text = credit ?? string.Empty, IsTitle = false });
+            Lines.Add(new Line { Text = credit, IsTitle = false });
         }
 
         /// <summary>
@@ -74,10 +74,9 @@ namespace XNALib
             ScrollOffset = 0;
         }
 
-        /// <summary>Called on Escape and when the credits have scrolled past; the base starts them over.</summary>
+        /// <summary>Called on Escape and when the credits have scrolled past; the base does nothing.</summary>
         public virtual void OnExit()
         {
-            ScrollOffset = 0;
         }
 
         /// <summary>Top of the list on screen.</summary>

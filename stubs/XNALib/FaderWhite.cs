@@ -24,7 +24,7 @@ namespace XNALib
         /// </summary>
         public FaderWhite(int pulseCount, double stepPerFrame)
         {
-            PulseCount = pulseCount < 1 ? 1 : pulseCount;
+            PulseCount = pulseCount;
             StepPerFrame = stepPerFrame;
             m_IsFading = true;
         }

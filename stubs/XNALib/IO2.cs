@@ -14,18 +14,14 @@ namespace XNALib
 
         /// <summary>
         /// Turns a name into a file name: every forbidden character becomes '_', e.g. "a/b?" gives
-        /// "a_b_". An empty result becomes "_".
+        /// "a_b_".
         /// </summary>
         public static string MakeSafeFilename(string name)
         {
             StringBuilder sb = new StringBuilder();
-            foreach (char c in (name ?? string.Empty).Trim())
+            foreach (char c in name.Trim())
                 sb.Append(InvalidChars.Contains(c) || char.IsControl(c) ? '_' : c);
-            string result = sb.ToString();
-            // "." and ".." name directories, not files.
-            if (result.Trim('.').Length == 0)
-                result = result.Replace('.', '_');
-            return result.Length == 0 ? "_" : result;
+            return sb.ToString();
         }
     }
 }

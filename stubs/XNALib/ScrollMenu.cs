@@ -25,7 +25,7 @@ namespace XNALib
         {
             Name = name;
             Caption = caption;
-            Values = new List<string>(values ?? new string[0]);
+            Values = new List<string>(values);
         }
 
         /// <summary>The value shown, or null when the choice has no values.</summary>
@@ -77,7 +77,7 @@ namespace XNALib
         public Texture2D Texture;
         /// <summary>The screen to go back to.</summary>
         public IActiveState Parent;
-        /// <summary>When true the keys 1..9 (and the number pad's) select choice 0..8.</summary>
+        /// <summary>When true the keys 1..9 select choice 0..8.</summary>
         public bool AllowToSelectByIdx;
 
         private readonly SpriteBatch SpriteBatch;
@@ -182,7 +182,7 @@ namespace XNALib
             {
                 for (int i = 0; i < 9 && i < Choices.Count; i++)
                 {
-                    if (keyboard.IsPressed(Keys.D1 + i) || keyboard.IsPressed(Keys.NumPad1 + i))
+                    if (keyboard.IsPressed(Keys.D1 + i))
                     {
                         MoveSelection(i);
                         RaiseSelectChoice();
@@ -228,7 +228,7 @@ namespace XNALib
             float widest = 0;
             foreach (ScrollChoice choice in Choices)
                 if (choice.Values.Count > 0)
-                    widest = Math.Max(widest, Font.MeasureString(choice.Caption ?? string.Empty).X);
+                    widest = Math.Max(widest, Font.MeasureString(choice.Caption).X);
             return Math.Max(ValueOffsetX, (int)Math.Ceiling(widest) + ValueGap);
         }
 
@@ -254,7 +254,7 @@ namespace XNALib
 
                 if (i == selectedIdx)
                 {
-                    Vector2 size = Font.MeasureString(choice.Caption ?? string.Empty);
+                    Vector2 size = Font.MeasureString(choice.Caption);
                     float right = captionPos.X + size.X;
                     if (valueText != null)
                         right = Math.Max(right, captionPos.X + valueX + Font.MeasureString(valueText).X);
@@ -266,7 +266,7 @@ namespace XNALib
                     SpriteBatch.Draw(Common.White1px50Trans, marker, Color.Goldenrod);
                 }
 
-                SpriteBatch.DrawString(Font, choice.Caption ?? string.Empty, captionPos, Color.White);
+                SpriteBatch.DrawString(Font, choice.Caption, captionPos, Color.White);
                 if (valueText != null)
                     SpriteBatch.DrawString(Font, valueText, captionPos + new Vector2(valueX, 0), Color.White);
             }

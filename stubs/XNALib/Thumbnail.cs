@@ -47,7 +47,7 @@ namespace XNALib
         {
             if (!IsVisible)
                 return;
-            SpriteBatch sb = SpriteBatch ?? Controls.ControlMgr.Instance.SpriteBatch;
+            SpriteBatch sb = SpriteBatch;
             if (Background != null)
                 sb.Draw(Background, Area, Color.White);
             if (Image == null)

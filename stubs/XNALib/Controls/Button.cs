@@ -32,7 +32,7 @@ namespace XNALib.Controls
         public Texture2D HoverTexture { get; set; }
         public Texture2D DownTexture { get; set; }
         public StringBuilder Caption;
-        /// <summary>The caption's font; XNALib/Default when null.</summary>
+        /// <summary>The caption's font.</summary>
         public SpriteFont Font;
         public eCaptionLoc CaptionLocation = eCaptionLoc.Center;
         public object Tag;
@@ -90,11 +90,11 @@ namespace XNALib.Controls
                 return;
             SpriteBatch sb = ControlMgr.Instance.SpriteBatch;
             Texture2D tex = IsHeld ? DownTexture : IsHovered ? HoverTexture : Texture;
-            sb.Draw(tex ?? Texture, AABB, Color.White);
+            sb.Draw(tex, AABB, Color.White);
 
             if (Caption == null || Caption.Length == 0)
                 return;
-            SpriteFont font = Font ?? Common.str2Font("XNALib/Default");
+            SpriteFont font = Font;
             Vector2 size = font.MeasureString(Caption);
             Rectangle box = AABB;
             Vector2 position;

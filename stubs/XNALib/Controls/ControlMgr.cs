@@ -23,7 +23,7 @@ namespace XNALib.Controls
         public List<IControl> Controls
         {
             get { return m_Controls; }
-            set { m_Controls = value ?? new List<IControl>(); }
+            set { m_Controls = value; }
         }
 
         /// <summary>True when a visible control is under the mouse, or a text box holds the keyboard focus.</summary>

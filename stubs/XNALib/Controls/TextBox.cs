@@ -28,7 +28,6 @@ namespace XNALib.Controls
 
         public enum eTextLocation
         {
-            MiddleLeft,
             Center,
             MiddleRight
         }
@@ -54,7 +53,7 @@ namespace XNALib.Controls
         public StringBuilder Caption;
         public Color CaptionColor = Color.White;
         public eCaptionLocation CaptionLocation = eCaptionLocation.Left;
-        public eTextLocation TextLocation = eTextLocation.MiddleLeft;
+        public eTextLocation TextLocation = eTextLocation.Center;
         public eTextFilter TextFilter = eTextFilter.None;
         public Color ForeColor = Color.Black;
         public Color BGColor = Color.White;
@@ -89,7 +88,7 @@ namespace XNALib.Controls
             get { return m_Text; }
             set
             {
-                string newText = Filter(value ?? string.Empty);
+                string newText = Filter(value);
                 if (newText == m_Text)
                     return;
                 string oldText = m_Text;
@@ -235,9 +234,6 @@ namespace XNALib.Controls
             float x;
             switch (TextLocation)
             {
-                case eTextLocation.MiddleLeft:
-                    x = AABB.X + TextMargin;
-                    break;
                 case eTextLocation.Center:
                     x = AABB.X + (AABB.Width - size.X) / 2f;
                     break;
