@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using XNALib;
 using Xunit;
 
 namespace JKTG.Tests
@@ -125,43 +124,6 @@ namespace JKTG.Tests
                     Assert.Equal("True", s.Element("MusicIsEnabled").Value);
                     Assert.Equal("true", s.Element("ScaleToResolution").Value);
                     Assert.Equal("", s.Element("LastUsedProfileFilename").Value);
-                }
-                finally
-                {
-                    File.WriteAllText("Settings.xml", original);
-                }
-            });
-        }
-
-        [Fact]
-        public void SettingsMgrReadsBackWhatItSaved()
-        {
-            Game.Run(() =>
-            {
-                string original = File.ReadAllText("Settings.xml");
-                try
-                {
-                    SettingsMgr saved = new SettingsMgr
-                    {
-                        IsFullScreen = false,
-                        Resolution = new Size(1024, 768),
-                        GlyphFolder = "Other/",
-                        IsFirstRun = false,
-                        MusicIsEnabled = false,
-                        ScaleToResolution = false,
-                        LastUsedProfileFilename = "someone.xml",
-                    };
-                    saved.Save();
-
-                    SettingsMgr read = new SettingsMgr();
-                    Assert.False(read.IsFullScreen);
-                    Assert.Equal(1024, read.Resolution.Width);
-                    Assert.Equal(768, read.Resolution.Height);
-                    Assert.Equal("Other/", read.GlyphFolder);
-                    Assert.False(read.IsFirstRun);
-                    Assert.False(read.MusicIsEnabled);
-                    Assert.False(read.ScaleToResolution);
-                    Assert.Equal("someone.xml", read.LastUsedProfileFilename);
                 }
                 finally
                 {

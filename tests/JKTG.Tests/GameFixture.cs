@@ -27,7 +27,6 @@ namespace JKTG.Tests
         public GameFixture()
         {
             CopyFolder(Path.Combine(AppContext.BaseDirectory, "Data"), Path.Combine(Folder, "Data"));
-            Directory.CreateDirectory(Path.Combine(Folder, "Data", "Profiles"));
             Environment.CurrentDirectory = Folder;
 
             GameThread = new Thread(() =>

@@ -56,5 +56,31 @@ namespace JKTG.Tests
                 Assert.IsType<MainMenu>(Engine.Instance.ActiveState);
             });
         }
+
+        [Fact]
+        public void LastUsedIsOfferedOnlyForACustomPresetAndFillsThePoolWithIt()
+        {
+            Game.Run(() =>
+            {
+                try
+                {
+                    Player.Instance = MenuNav.Tester;
+                    Player.Instance.LastUsedPreset = "Katakana Vowels";
+                    Assert.DoesNotContain(OpenRunnersLevelSelect().Choices, c => c.Caption.StartsWith("Last used"));
+                    Game.Press(Keys.Escape);
+
+                    Player.Instance.LastUsedPreset = "My Mix";
+                    Game.Choose(OpenRunnersLevelSelect(), "Last used: My Mix");
+                    Assert.Equal(GlyphMgr.Instance.Presets.Find(p => p.Name == "My Mix").GlyphsInPreset, GlyphMgr.Instance.Pool);
+                    Assert.Same(Games.Runner.Level.Instance, Engine.Instance.ActiveState);
+                    Game.Press(Keys.Escape);
+                }
+                finally
+                {
+                    Player.Instance.LastUsedPreset = string.Empty;
+                    Player.Instance.Save();
+                }
+            });
+        }
     }
 }

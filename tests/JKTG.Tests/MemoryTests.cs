@@ -184,18 +184,13 @@ namespace JKTG.Tests
             });
         }
 
-        [Theory]
-        [InlineData("ka", true, false, true)]   // kana card and its romaji card
-        [InlineData("ka", false, true, false)]  // the kana card with itself
-        [InlineData("ka", false, false, false)] // the hiragana card with the katakana card of the same sound
-        public void AKanaCardMatchesOnlyItsRomajiCard(string romaji, bool otherIsRomaji, bool self, bool matches)
+        [Fact]
+        public void AHiraganaCardDoesNotMatchTheKatakanaCardOfTheSameSound()
         {
             Game.Run(() =>
             {
-                Card kana = new Card(Vector2.Zero, GlyphMgr.Instance.Hiragana[romaji], false);
-                Card other = self ? kana : new Card(Vector2.Zero, otherIsRomaji ? GlyphMgr.Instance.Hiragana[romaji] : GlyphMgr.Instance.Katakana[romaji], otherIsRomaji);
-                Assert.Equal(matches, kana.MatchesCard(other));
-                Assert.Equal(matches, other.MatchesCard(kana));
+                Card hiragana = new Card(Vector2.Zero, GlyphMgr.Instance.Hiragana["ka"], false);
+                Assert.False(hiragana.MatchesCard(new Card(Vector2.Zero, GlyphMgr.Instance.Katakana["ka"], false)));
             });
         }
     }

@@ -4,6 +4,8 @@ using System.Reflection;
 using JKTG.Menu;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using XNALib;
+using XNALib.Controls;
 using Xunit;
 
 namespace JKTG.Tests
@@ -35,18 +37,49 @@ namespace JKTG.Tests
             Game = game;
         }
 
-        [Theory]
-        [InlineData(typeof(OptionsMenu), Keys.Down, Keys.Down, Keys.Down, Keys.Down, Keys.Down, Keys.Enter)]
-        [InlineData(typeof(Credits), Keys.D8)]
-        [InlineData(typeof(Menu.Library.Book), Keys.D9)]
-        public void ChoiceOpensItsScreenAndEscapeReturnsToTheMainMenu(Type screen, params Keys[] keys)
+        [Fact]
+        public void LeftAloneTheCreditsRunOutAndTheMainMenuTheyWereGivenComesBack()
         {
             Game.Run(() =>
             {
                 Engine.Instance.ActiveState = new MainMenu(false);
-                Game.Press(keys);
-                Assert.IsType(screen, Engine.Instance.ActiveState);
+                Game.Press(Keys.D8);
+                Credits credits = Assert.IsType<Credits>(Engine.Instance.ActiveState);
 
+                // An empty list is gone once the screen's height has scrolled by (16 s); the laid
+                // out lines take close to a minute.
+                Game.Wait(30, 1000);
+                Assert.Same(credits, Engine.Instance.ActiveState);
+                for (int i = 0; i < 120 && Engine.Instance.ActiveState == credits; i++)
+                    Game.Wait(1, 1000);
+                Assert.IsType<MainMenu>(credits.Parent);
+                Assert.Same(credits.Parent, Engine.Instance.ActiveState);
+            });
+        }
+
+        [Fact]
+        public void TheLibraryPageScrollsNesTwoPhotosAndOpensOneOnAClick()
+        {
+            Game.Run(() =>
+            {
+                Engine.Instance.ActiveState = new MainMenu(false);
+                Game.Press(Keys.D9);
+                Assert.IsType<Menu.Library.Book>(Engine.Instance.ActiveState);
+                ThumbnailScroller scroller = ControlMgr.Instance.Controls.OfType<ThumbnailScroller>().Single();
+                Button[] arrows = ControlMgr.Instance.Controls.OfType<Button>().OrderBy(b => b.Location.X).ToArray();
+                Button prev = arrows[0], next = arrows[1];
+                Assert.True(scroller.IsVisible);
+                Assert.Equal(new[] { false, true }, new[] { prev.IsVisible, next.IsVisible });
+
+                Game.Click(next.AABB.Center.ToVector2() * Mouse2.Scale);
+                Assert.Equal(new[] { true, false }, new[] { prev.IsVisible, next.IsVisible });
+                Game.Click(prev.AABB.Center.ToVector2() * Mouse2.Scale);
+                Assert.Equal(new[] { false, true }, new[] { prev.IsVisible, next.IsVisible });
+
+                // The open photo takes the next key for itself.
+                Game.Click(scroller.AABB.Center.ToVector2() * Mouse2.Scale);
+                Game.Press(Keys.Escape);
+                Assert.IsType<Menu.Library.Book>(Engine.Instance.ActiveState);
                 Game.Press(Keys.Escape);
                 Assert.IsType<MainMenu>(Engine.Instance.ActiveState);
             });

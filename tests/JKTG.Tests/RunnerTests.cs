@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using JKTG.Games.Runner;
 using JKTG.Menu;
 using Microsoft.Xna.Framework;
@@ -97,6 +99,31 @@ namespace JKTG.Tests
 
                 Game.Press(Keys.Space);
                 Assert.Equal(sp - 5 - before.Count, Player.Instance.StudyPoints);
+
+                Game.Wait(13, 500);     // reloaded after 6.5 s
+                sp = Player.Instance.StudyPoints - 5 - Level.Instance.Enemies.Count;
+                Game.Press(Keys.Space);
+                Assert.Equal(sp, Player.Instance.StudyPoints);
+                Game.Press(Keys.Escape);
+            });
+        }
+
+        [Fact]
+        public void ARunnerThatReachesTheLeftEdgeShowsItsAnswerAndMoreAreSpawned()
+        {
+            Game.Run(() =>
+            {
+                Enemy enemy = StartAndWaitForEnemy();
+                IList answers = (IList)typeof(Level).GetField("Answers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Level.Instance);
+                // Alone on the field, it crosses in one millisecond, too short for a spawner's timer to run out.
+                Level.Instance.Enemies.RemoveAll(e => e != enemy);
+                Enemy.VelocityModifier = 1e6f;
+                Game.Wait(1, 1);
+                Enemy.VelocityModifier = 0;
+
+                Assert.True(enemy.IsDisposed);
+                Assert.Single(answers);
+                Assert.InRange(Level.Instance.Enemies.Count, 2, 3);
                 Game.Press(Keys.Escape);
             });
         }

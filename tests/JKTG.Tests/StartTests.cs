@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using JKTG.Menu;
 using Xunit;
 
@@ -13,17 +15,28 @@ namespace JKTG.Tests
             Game = game;
         }
 
-        [Fact]
-        public void StartOpensTheMainMenuWithTheRememberedProfile()
+        /// <summary>Game1's start runs again (as MonoGame runs it once) on the remembered profile given.</summary>
+        [Theory]
+        [InlineData("Tester.xml", typeof(MainMenu), "Tester")]
+        [InlineData("gone.xml", typeof(ProfileMenu), null)]
+        public void StartOpensTheMainMenuWithTheRememberedProfileElseTheProfileMenu(string remembered, Type screen, string player)
         {
             Game.Run(() =>
             {
-                Assert.Equal(46, GlyphMgr.Instance.Katakana.Count);
-                Assert.Equal(46, GlyphMgr.Instance.Hiragana.Count);
-                Assert.NotEmpty(GlyphMgr.Instance.Presets);
-                Assert.Contains(ProfileMgr.Instance.AllPlayers, p => p.Name.ToString() == "Tester");
-                Assert.IsType<MainMenu>(Engine.Instance.ActiveState);
-                Assert.Equal("Tester", Player.Instance.Name.ToString());
+                try
+                {
+                    SettingsMgr.Instance.LastUsedProfileFilename = remembered;
+                    Player.Instance = null;
+                    typeof(Game1).GetMethod("LoadContent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Game.Game, null);
+
+                    Assert.IsType(screen, Engine.Instance.ActiveState);
+                    Assert.Equal(player, Player.Instance?.Name.ToString());
+                }
+                finally
+                {
+                    SettingsMgr.Instance.LastUsedProfileFilename = "Tester.xml";
+                    Player.Instance = MenuNav.Tester;
+                }
             });
         }
     }

@@ -116,8 +116,15 @@ namespace JKTG.Tests
                 WordsMgr.Instance.ApplyRange(2, 4);
                 Assert.Equal(3, WordsMgr.Instance.AllWordsInRangeCnt);
 
-                Word first = WordsMgr.Instance.SelectedWord;
-                Assert.NotSame(first, WordsMgr.Instance.NextWord(true));
+                // A word kept for later is never drawn again at once; a broken rule repeats one of
+                // three words at a draw, so 50 draws miss it once in a billion runs.
+                Word shown = WordsMgr.Instance.SelectedWord;
+                for (int i = 0; i < 50; i++)
+                {
+                    Word next = WordsMgr.Instance.NextWord(true);
+                    Assert.NotSame(shown, next);
+                    shown = next;
+                }
                 Assert.Equal(3, WordsMgr.Instance.AvailableWordCnt);
 
                 List<string> seen = new List<string>();
@@ -159,7 +166,7 @@ namespace JKTG.Tests
         [InlineData(0, "CAT", false, true, false, true)]
         [InlineData(0, "CAT", true, true, false, false)]
         [InlineData(1, "dgo", false, true, true, true)]
-        [InlineData(1, "dgo", false, true, false, false)]
+        [InlineData(1, "dgo", false, false, false, false)]      // no swap unless allowed
         [InlineData(1, "gdo", false, true, true, false)]       // two swaps away
         [InlineData(10, "thankyou", false, false, false, true)]
         [InlineData(10, "thankyou", false, true, false, false)]
