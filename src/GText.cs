@@ -327,11 +327,12 @@ namespace JKTG
 
 		/// <summary>
 		/// Returns the box covering a row of characters: characterCnt cells of size pixels each,
-		/// one cell high. CharacterSpacing is not added, so 3 characters at size 32 give 96x32.
+		/// one cell high, with CharacterSpacing.X between cells, so 3 characters at size 32 and
+		/// spacing 4 give 104x32.
 		/// </summary>
 		public Rectangle GetAABB(Point location, int characterCnt, int size)
 		{
-			return new Rectangle(location.X, location.Y, (characterCnt * size), (size));
+			return new Rectangle(location.X, location.Y, (characterCnt * size) + Math.Max(characterCnt - 1, 0) * CharacterSpacing.X, (size));
 		}
 
 

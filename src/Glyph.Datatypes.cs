@@ -61,7 +61,7 @@ namespace JKTG
 			string texturePath = textureFolder + texture;
 			try
 			{
-				using (FileStream stream = File.Open(texturePath, FileMode.Open))
+				using (FileStream stream = File.OpenRead(texturePath))
 				{
 					Texture = Texture2D.FromStream(Engine.Instance.Graphics.GraphicsDevice, stream);
 				}

@@ -133,10 +133,10 @@ namespace JKTG
 
             XElement xmlGames = new XElement("Games");
             XElement xmlMemory = new XElement("Memory");
-            xmlMemory.Add(new XElement("Level", 0));
+            xmlMemory.Add(new XElement("Level", MemoryLevel));
             xmlGames.Add(xmlMemory);
             XElement xmlMultiCar = new XElement("MultiCar");
-            xmlMultiCar.Add(new XElement("Level", 0));
+            xmlMultiCar.Add(new XElement("Level", MultiCarLevel));
             xmlGames.Add(xmlMultiCar);
             xml.Root.Add(xmlGames);
 

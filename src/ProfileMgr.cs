@@ -19,9 +19,9 @@ namespace JKTG
             FileInfo[] files = d.GetFiles("*.xml", SearchOption.AllDirectories);
             foreach (FileInfo file in files)
             {
-                // Passes only the file name, not the full path, so files in subfolders are found
-                // by the search but loaded by name alone.
-                AllPlayers.Add(Player.Load(file.Name));
+                // Passes the path below the profiles folder, so files in subfolders load from where
+                // the search found them.
+                AllPlayers.Add(Player.Load(Path.GetRelativePath(d.FullName, file.FullName)));
             }
         }
 

@@ -174,7 +174,7 @@ namespace JKTG
                 XElement sNode = settingsMainNode.Element("Runner");
                 // Any missing element makes .Value throw, and any malformed value makes Parse
                 // throw. Both are handled by the catch below.
-                Runners.EnemyVelocityModifier = float.Parse(sNode.Element("EnemyVelocityModifier").Value);
+                Runners.EnemyVelocityModifier = float.Parse(sNode.Element("EnemyVelocityModifier").Value, System.Globalization.CultureInfo.InvariantCulture);
                 // Enum parsing is case-sensitive. It matches the ToString names written by
                 // SaveToNode.
                 Runners.SpawnSpeed = (Level.eSpawnSpeed)Enum.Parse(typeof(Level.eSpawnSpeed), sNode.Element("SpawnSpeed").Value, false);

@@ -44,9 +44,9 @@ namespace JKTG.Menu
                 AddChoice("Profile", player.Name.ToString());
                 Choices.Last().Tag = player;
             }
-            // Index 1 preselects the first existing profile rather than the create entry; this
-            // assumes at least one profile exists.
-            if (Choices.Count > 0)
+            // Index 1 preselects the first existing profile rather than the create entry, when one
+            // exists.
+            if (Choices.Count > 1)
                 SelectedIdx = 1;
         }
 

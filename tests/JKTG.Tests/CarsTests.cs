@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using JKTG.Games.MultiCar;
 using JKTG.Menu;
 using Microsoft.Xna.Framework;
@@ -133,6 +134,32 @@ namespace JKTG.Tests
                     Assert.Equal(9, Player.Instance.StudyPoints);
                 }
                 Assert.False(car.IsDisposed);
+                Game.Press(Keys.Escape);
+            });
+        }
+
+        [Fact]
+        public void AHitWhileEveryLaneIsTakenAndNoCarIsFarEnoughOutTakesTheNextTargetFromTheLaneThatFrees()
+        {
+            FieldInfo location = typeof(Car).GetField("Location", BindingFlags.Instance | BindingFlags.NonPublic);
+            FieldInfo direction = typeof(Car).GetField("Direction", BindingFlags.Instance | BindingFlags.NonPublic);
+            Game.Run(() =>
+            {
+                Start();
+                Level.Instance.Cars.ForEach(c => c.IsDisposed = true);
+                Game.Wait(1);
+                Level.Instance.Spawners.ForEach(s => { if (s.CarsOnLaneCnt == 0) s.Spawn(); });
+                Assert.Equal(8, Level.Instance.Cars.Count);
+                // Each lane's one car is moved to 110 px before the end of its trip.
+                foreach (Car c in Level.Instance.Cars)
+                    location.SetValue(c, (Vector2)location.GetValue(c) + (Vector2)direction.GetValue(c) * (c.DistanceToDestination() - 110));
+
+                Car car = Level.Instance.Cars[0];
+                Game.Frame(new KeyboardState(), Mouse(car, true));
+                Game.Frame(new KeyboardState(), Mouse(car, false));
+                Assert.True(car.IsDisposed);
+                // The lane the hit car leaves takes a new car, which carries the new target.
+                Assert.Contains(Level.Instance.Cars, c => c.Glyph == Level.Instance.GlyphToShoot);
                 Game.Press(Keys.Escape);
             });
         }

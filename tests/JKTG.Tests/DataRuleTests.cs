@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -30,11 +31,19 @@ namespace JKTG.Tests
         {
             Game.Run(() =>
             {
+                CultureInfo culture = CultureInfo.CurrentCulture;
                 try
                 {
+                    // A culture that writes 1.5 as "1,5".
+                    CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+                    comma.NumberFormat.NumberDecimalSeparator = ",";
+                    comma.NumberFormat.NumberGroupSeparator = ".";
+                    CultureInfo.CurrentCulture = comma;
                     Player p = Player.CreateNew("roundtrip", 'F');
                     p.StudyPoints = 42;
                     p.LastUsedPreset = "My Mix";
+                    p.MemoryLevel = 2;
+                    p.MultiCarLevel = 3;
                     PlayerSettings s = p.Settings;
                     s.Runners.EnemyVelocityModifier = 1.5f;
                     s.Runners.SpawnSpeed = Games.Runner.Level.eSpawnSpeed.Fast;
@@ -63,6 +72,7 @@ namespace JKTG.Tests
                     Assert.Equal('F', q.Sex);
                     Assert.Equal(42, q.StudyPoints);
                     Assert.Equal("My Mix", q.LastUsedPreset);
+                    Assert.Equal(new[] { 2, 3 }, new[] { q.MemoryLevel, q.MultiCarLevel });
                     AssertSameFields(s.Runners, q.Settings.Runners);
                     AssertSameFields(s.Cars, q.Settings.Cars);
                     AssertSameFields(s.Memory, q.Settings.Memory);
@@ -70,6 +80,7 @@ namespace JKTG.Tests
                 }
                 finally
                 {
+                    CultureInfo.CurrentCulture = culture;
                     File.Delete("Data/Profiles/roundtrip.xml");
                 }
             });

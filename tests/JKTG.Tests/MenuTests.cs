@@ -65,6 +65,10 @@ namespace JKTG.Tests
                 Engine.Instance.ActiveState = new MainMenu(false);
                 Game.Press(Keys.D9);
                 Assert.IsType<Menu.Library.Book>(Engine.Instance.ActiveState);
+                // The glyph is drawn over the page's background.
+                Color[] pixel = new Color[1];
+                Engine.Instance.Graphics.GraphicsDevice.GetBackBufferData(new Rectangle(280, 114, 1, 1), pixel, 0, 1);
+                Assert.NotEqual(new Color(51, 41, 30), pixel[0]);
                 ThumbnailScroller scroller = ControlMgr.Instance.Controls.OfType<ThumbnailScroller>().Single();
                 Button[] arrows = ControlMgr.Instance.Controls.OfType<Button>().OrderBy(b => b.Location.X).ToArray();
                 Button prev = arrows[0], next = arrows[1];

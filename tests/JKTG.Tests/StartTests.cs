@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using JKTG.Menu;
 using Xunit;
@@ -27,7 +28,9 @@ namespace JKTG.Tests
                 {
                     SettingsMgr.Instance.LastUsedProfileFilename = remembered;
                     Player.Instance = null;
-                    typeof(Game1).GetMethod("LoadContent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Game.Game, null);
+                    // A glyph's texture that is open for reading elsewhere still loads.
+                    using (File.OpenRead(SettingsMgr.Instance.GlyphFolder + "Katakana/a.png"))
+                        typeof(Game1).GetMethod("LoadContent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Game.Game, null);
 
                     Assert.IsType(screen, Engine.Instance.ActiveState);
                     Assert.Equal(player, Player.Instance?.Name.ToString());

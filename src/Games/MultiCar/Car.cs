@@ -132,8 +132,8 @@ namespace JKTG.Games.MultiCar
         }
 
         /// <summary>
-        /// Up and Left reach 0 at -210, one sprite length off-screen, which is where Update ends
-        /// their trip.
+        /// Every direction reaches 0 once the car is fully off-screen, which is where Update ends
+        /// its trip.
         /// </summary>
         public float DistanceToDestination()
         {
@@ -142,10 +142,10 @@ namespace JKTG.Games.MultiCar
                         return Location.Y + 210;
                     }
                 case eDriveDirection.Right: {
-                        return Engine.Instance.NativeArea.Width + 210 - Location.X;
+                        return Engine.Instance.NativeArea.Width - Location.X;
                     }
                 case eDriveDirection.Down: {
-                        return Engine.Instance.NativeArea.Height + 210 - Location.Y;
+                        return Engine.Instance.NativeArea.Height - Location.Y;
                     }
                 case eDriveDirection.Left: {
                         return Location.X + 210;
@@ -210,7 +210,7 @@ namespace JKTG.Games.MultiCar
             // Letting the target pass costs 3 SP only when this is the last car with that kana.
             // The count includes this car, so 1 means no other car has it, and a new target is
             // chosen.
-            if (Glyph.Romaji == Level.Instance.GlyphToShoot.Romaji) {
+            if (Level.Instance.GlyphToShoot != null && Glyph.Romaji == Level.Instance.GlyphToShoot.Romaji) {
                 if (Level.Instance.Cars.Where(c => c.Glyph.Romaji == Glyph.Romaji).Count() == 1) {
                     Level.Instance.SetGlyphToShoot();
 

@@ -200,7 +200,7 @@ namespace JKTG.Games.MultiCar
                             // overlapping cars intact.
                             if (Collision.PointIsInRect(InputMgr.Instance.Mouse.Location, car.AABB))
                             {
-                                if (car.Glyph.Romaji == GlyphToShoot.Romaji)
+                                if (GlyphToShoot != null && car.Glyph.Romaji == GlyphToShoot.Romaji)
                                 {
                                     correct = true;
                                 }
@@ -314,8 +314,8 @@ namespace JKTG.Games.MultiCar
         {
             //Get all cars that can be choosen
             List<Car> carsInValidRange = Cars.Where(c => c.IsDisposed == false && c.DistanceToDestination() >= 400).ToList();
-            // With no car far enough out, four new cars are spawned and the choice retried. The
-            // retry recurses while no spawner is free and nothing qualifies.
+            // With no car far enough out, four new cars are spawned and the choice retried. While
+            // no spawner is free nothing is added, so the target stays unset and Update retries.
             if (carsInValidRange.Count > 0)//If we have all cars within a stars disatnce someone probibly moved his mouse to the middle of the screen. Spawn in 4 New cars.              
             {
                 // RandomNr is called with an inclusive upper bound of Count − 1.
@@ -324,8 +324,12 @@ namespace JKTG.Games.MultiCar
             }
             else
             {
+                int carCnt = Cars.Count;
                 Spawn4NewCars();
-                SetGlyphToShoot();
+                if (Cars.Count > carCnt)
+                    SetGlyphToShoot();
+                else
+                    GlyphToShoot = null;
             }
 
         }

@@ -146,7 +146,7 @@ namespace JKTG.Games.Runner
 
         ~Level()
         {
-            this.BtnEnableFlyers.Click += new Button.OnClick(this.BtnEnableFlyers_Click);
+            this.BtnEnableFlyers.Click -= new Button.OnClick(this.BtnEnableFlyers_Click);
             SpeedButtons.ForEach(b => b.Click -= new Button.OnClick(BtnSpeedSetting_Click));
             this.BtnSpeed.Click -= new Button.OnClick(BtnSpeed_Click);
             this.BtnPermaLock.Click -= new Button.OnClick(BtnPermaLock_Click);

@@ -27,9 +27,9 @@ namespace JKTG.Menu.Library
 
         private Glyph CurrentGlyph;
         /// <summary>
-        /// The page starts in Grammer mode, which draws only the background, controls and mouse.
+        /// The page shows the glyph; Grammer mode would draw only the background, controls and mouse.
         /// </summary>
-        private eMode Mode = eMode.Grammer;
+        private eMode Mode = eMode.Glyphs;
 
         XNALib.Thumbnail Thumbnail = new XNALib.Thumbnail(new Vector2(660, 50), 300, 240, Engine.Instance.SpriteBatch, XNALib.Common.White1px50Trans, XNALib.Thumbnail.eMode.CenterKeepRatio);
 
@@ -157,6 +157,9 @@ namespace JKTG.Menu.Library
 
                 if (XNALib.InputMgr.Instance.Keyboard.IsPressed(Keys.Escape))
                 {
+                    // The single photo was loaded by this page, so it goes with the page.
+                    if (Thumbnail.Image != null)
+                        Thumbnail.Image.Dispose();
                     Engine.Instance.ActiveState = new Menu.MainMenu(false);
                 }
             }
