@@ -138,27 +138,66 @@ namespace JKTG.Tests
             });
         }
 
-        [Fact]
-        public void AHitWhileEveryLaneIsTakenAndNoCarIsFarEnoughOutTakesTheNextTargetFromTheLaneThatFrees()
+        /// <summary>
+        /// Moves the car along its lane to this distance before the end of its trip.
+        /// </summary>
+        static void Place(Car car, float distance)
         {
             FieldInfo location = typeof(Car).GetField("Location", BindingFlags.Instance | BindingFlags.NonPublic);
             FieldInfo direction = typeof(Car).GetField("Direction", BindingFlags.Instance | BindingFlags.NonPublic);
+            location.SetValue(car, (Vector2)location.GetValue(car) + (Vector2)direction.GetValue(car) * (car.DistanceToDestination() - distance));
+        }
+
+        /// <summary>
+        /// Starts Cars with only the four cars that Update spawns when fewer than four are left.
+        /// </summary>
+        void StartWithFourCars()
+        {
+            Start();
+            Level.Instance.Cars.ForEach(c => c.IsDisposed = true);
+            Game.Wait(1);
+            Assert.Equal(4, Level.Instance.Cars.Count);
+        }
+
+        [Fact]
+        public void AHitWhileEveryLaneIsTakenAndNoCarIsFarEnoughOutTakesTheNextTargetFromTheLaneThatFrees()
+        {
             Game.Run(() =>
             {
-                Start();
-                Level.Instance.Cars.ForEach(c => c.IsDisposed = true);
-                Game.Wait(1);
+                StartWithFourCars();
                 Level.Instance.Spawners.ForEach(s => { if (s.CarsOnLaneCnt == 0) s.Spawn(); });
                 Assert.Equal(8, Level.Instance.Cars.Count);
-                // Each lane's one car is moved to 110 px before the end of its trip.
-                foreach (Car c in Level.Instance.Cars)
-                    location.SetValue(c, (Vector2)location.GetValue(c) + (Vector2)direction.GetValue(c) * (c.DistanceToDestination() - 110));
+                Level.Instance.Cars.ForEach(c => Place(c, 110));
 
                 Car car = Level.Instance.Cars[0];
                 Game.Frame(new KeyboardState(), Mouse(car, true));
                 Game.Frame(new KeyboardState(), Mouse(car, false));
                 Assert.True(car.IsDisposed);
                 // The lane the hit car leaves takes a new car, which carries the new target.
+                Assert.Contains(Level.Instance.Cars, c => c.Glyph == Level.Instance.GlyphToShoot);
+                Game.Press(Keys.Escape);
+            });
+        }
+
+        [Fact]
+        public void TheTargetLeavingWhileNoCarIsFarEnoughOutCostsThreeAndNewCarsBringTheNextTarget()
+        {
+            Game.Run(() =>
+            {
+                StartWithFourCars();
+                Glyph target = Level.Instance.GlyphToShoot;
+                Car[] cars = Level.Instance.Cars.ToArray();
+                for (int i = 0; i < cars.Length; i++)
+                {
+                    cars[i].Glyph = i == 0 ? target : GlyphMgr.Instance.Hiragana.Values.First(g => g.Romaji != target.Romaji && cars.Take(i).All(c => c.Glyph != g));
+                    Place(cars[i], i == 0 ? 5 : 110);
+                }
+                int sp = Player.Instance.StudyPoints;
+                for (int i = 0; i < 60 && !cars[0].IsDisposed; i++)
+                    Game.Wait(1);
+                Assert.True(cars[0].IsDisposed);
+                Assert.Equal(sp - 3, Player.Instance.StudyPoints);
+                Assert.True(Level.Instance.Cars.Count > 4);
                 Assert.Contains(Level.Instance.Cars, c => c.Glyph == Level.Instance.GlyphToShoot);
                 Game.Press(Keys.Escape);
             });

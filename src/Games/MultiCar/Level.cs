@@ -267,7 +267,8 @@ namespace JKTG.Games.MultiCar
                 Engine.Instance.ActiveState = new MainMenu(true);
             }
             ControlMgr.Instance.Update(gameTime);
-            Cars.ForEach(c => c.Update(gameTime));
+            // A copy is walked, as a car that ends its trip may spawn new cars.
+            Cars.ToList().ForEach(c => c.Update(gameTime));
             // Disposed cars are dropped after their own update, so a car shot this frame still
             // updates once before removal.
             Cars.RemoveAll(c => c.IsDisposed);
