@@ -31,8 +31,7 @@ namespace JKTG.Menu
 
             //Get files.
             DirectoryInfo dirInfo = new DirectoryInfo(string.Format("{0}Data/Vocabulary/XML/", Engine.Instance.BaseDirectory));
-            // Subfolders are searched too, but only the file name is stored in the tag, so the
-            // level receives a name rather than a path.
+            // Subfolders are searched too, so the tag holds the path below the XML folder.
             FileInfo[] files = dirInfo.GetFiles("*.xml", SearchOption.AllDirectories);
             int x = 10;
             int y = 10;
@@ -44,7 +43,7 @@ namespace JKTG.Menu
                 PresetButton btn = new PresetButton(new Vector2(x, y), "Menu/presetBtnUp", "Menu/presetBtnHover", "Menu/presetBtnDown")
                 {
                     Caption = new StringBuilder(xDoc.Root.Element("Info").Element("Title").Value),
-                    Tag = file.Name,
+                    Tag = Path.GetRelativePath(dirInfo.FullName, file.FullName),
                     Font = this.ButtonFont,
                     CaptionLocation = XNALib.Controls.Button.eCaptionLoc.MiddleLeft,
                 };
