@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using JKTG.Games.Vocabulary;
@@ -66,9 +67,13 @@ namespace JKTG.Tests
         {
             Game.Run(() =>
             {
-                Start();
+                Start(spaceSensitive: false);
+                Player.Instance.Settings.Vocabulary.AutoClearInput = false;
                 Word word = WordsMgr.Instance.SelectedWord;
-                int sp = Player.Instance.StudyPoints;
+                TypeText("x");
+                int sp = Player.Instance.StudyPoints - 2;
+                Game.Press(Keys.Enter, Keys.Enter, Keys.Delete);    // a wrong romaji stays wrong: two tries cost 2
+                Assert.Equal(sp, Player.Instance.StudyPoints);
 
                 TypeText(word.Romaji);
                 Game.Press(Keys.Enter);
@@ -113,7 +118,8 @@ namespace JKTG.Tests
         {
             Game.Run(() =>
             {
-                WordsMgr.Instance.LoadXML("BasicWords.xml");
+                using (File.OpenRead(Engine.Instance.BaseDirectory + "Data/Vocabulary/Images/cat.png"))   // open elsewhere
+                    WordsMgr.Instance.LoadXML("BasicWords.xml");
                 Assert.Equal(11, WordsMgr.Instance.AllWordCnt);
                 WordsMgr.Instance.ApplyRange(2, 4);
                 Assert.Equal(3, WordsMgr.Instance.AllWordsInRangeCnt);
@@ -137,6 +143,8 @@ namespace JKTG.Tests
                     WordsMgr.Instance.NextWord(false);
                 }
                 Assert.False(WordsMgr.Instance.HasWordsAvailable);
+                Assert.Null(WordsMgr.Instance.SelectedWord);
+                Assert.Null(WordsMgr.Instance.NextWord(false));
                 Assert.Equal(new[] { "mizu", "sakana", "sushi" }, seen.OrderBy(r => r));
             });
         }
@@ -221,6 +229,13 @@ namespace JKTG.Tests
                     Assert.Single(images, image => image != null);
                     Game.Frame();
                 }
+
+                // A list whose one word owns all nine of its images still opens in image mode.
+                string owned = string.Concat("book camera camera2 cat coffee dog fish stamp sushi".Split(' ').Select(n => "<Image>" + n + ".png</Image>"));
+                File.WriteAllText("Data/Vocabulary/XML/Nine.xml", "<Vocabulary><Words><Word><Romaji>neko</Romaji><Characters alphabet=\"Hiragana\"><C>NE</C><C>KO</C></Characters>"
+                    + "<Translations><Translation>cat</Translation></Translations><CorrectImages>" + owned + "</CorrectImages></Word></Words></Vocabulary>");
+                Engine.Instance.ActiveState = level = new Level("Nine.xml");
+                Assert.Equal(Level.eMode.ImageSelect, level.Mode);
                 Game.Press(Keys.Escape);
             });
         }

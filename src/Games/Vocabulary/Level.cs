@@ -523,8 +523,8 @@ namespace JKTG.Games.Vocabulary
 										Engine.Instance.Audio.PlaySound(4);
 
 										// A perfect word needs no wrong romaji try, no wrong
-										// translation try, and no earlier showing this round.
-										if (RomajiAttempts == 0 && TranslationsAttempts == 0 && WordsMgr.Instance.SelectedWord.IsFirstOccuranceThisRound)
+										// translation try, no hint, and no earlier showing this round.
+										if (RomajiAttempts == 0 && TranslationsAttempts == 0 && !BadEntry && WordsMgr.Instance.SelectedWord.IsFirstOccuranceThisRound)
 										{ PerfectWordCnt++; } 
 										// The typed text is shown as the matching stored value,
 										// either replaced or extended.
@@ -676,15 +676,16 @@ namespace JKTG.Games.Vocabulary
 		}
 
 		/// <summary>
-		/// Romaji is always compared ignoring case. With spaces ignored, the input is replaced by
-		/// the stored romaji so that it shows the stored spacing.
+		/// Romaji is always compared ignoring case. With spaces ignored, a valid input is replaced
+		/// by the stored romaji so that it shows the stored spacing.
 		/// </summary>
 		private bool ValidateRomaji()
 		{
 			if (!SpaceSensitive)
 			{
 				bool valid = (InputRomaji.ToLower().Replace(" ", "") == WordsMgr.Instance.SelectedWord.Romaji.ToLower().Replace(" ", ""));
-				InputRomaji = WordsMgr.Instance.SelectedWord.Romaji;
+				if (valid)
+				{ InputRomaji = WordsMgr.Instance.SelectedWord.Romaji; }
 				return valid;
 			}
 			else
@@ -854,10 +855,10 @@ namespace JKTG.Games.Vocabulary
 		{
 			Images.Clear();
 			int All_Images_Cnt = WordsMgr.Instance.AllImages.Count;
-			bool tooMuchImg = (WordsMgr.Instance.AllImages.Count > MAX_IMAGE_CNT);
+			bool tooMuchImg = (WordsMgr.Instance.AllImages.Count - WordsMgr.Instance.SelectedWord.CorrectImages.Count >= MAX_IMAGE_CNT);
 
-			// With more than eight images, eight distinct images that are not the word's own are
-			// drawn. The loop only ends if at least eight such images exist.
+			// With at least eight images that are not the word's own, eight distinct ones are
+			// drawn, so the loop always ends.
 			if (tooMuchImg)
 			{
 				List<int> metImages = new List<int>();
@@ -877,8 +878,8 @@ namespace JKTG.Games.Vocabulary
 			}
 			else
 			{
-				// With exactly eight images, slots are filled at random and may repeat, including
-				// the word's own images.
+				// With fewer such images, slots are filled at random from all images and may
+				// repeat, including the word's own images.
 				for (int i = 0; i < MAX_IMAGE_CNT; i++)
 				{
 					Images.Add(WordsMgr.Instance.AllImages.GetRandomItem());

@@ -72,7 +72,7 @@ namespace JKTG.Games.Vocabulary
                 AvailableWords.RemoveAt(SelWordIdx);
                 SetWordCntSB();
             }
-            else
+            else if (SelWordIdx != -1)
                 SelectedWord.IsFirstOccuranceThisRound = false;
 
             //Pick new random word if avail
@@ -90,6 +90,7 @@ namespace JKTG.Games.Vocabulary
             }
             else
             {
+                SelWordIdx = -1;
                 return null;
             }
         }
@@ -181,6 +182,10 @@ namespace JKTG.Games.Vocabulary
         /// </summary>
         public void LoadXML(string filename)
         {
+            // The previous file's images are released; the shared placeholder stays.
+            if (AllImages != null)
+                foreach (Texture2D tex in AllImages)
+                    if (tex != NoImageTexture) tex.Dispose();
             AllImages = new List<Texture2D>();
             AllWords = new List<Word>();
             XDocument xDoc = XDocument.Load(string.Format("Data/Vocabulary/XML/{0}",filename), LoadOptions.PreserveWhitespace);
@@ -224,7 +229,7 @@ namespace JKTG.Games.Vocabulary
                         string imgPath = string.Format("{0}Data/Vocabulary/Images/{1}", Engine.Instance.BaseDirectory, element.Value);
                         try
                         {
-                            using (FileStream stream = File.Open(imgPath, FileMode.Open))
+                            using (FileStream stream = File.Open(imgPath, FileMode.Open, FileAccess.Read, FileShare.Read))
                             {
                                 images.Add(Texture2D.FromStream(Engine.Instance.Graphics.GraphicsDevice, stream));
                             }
