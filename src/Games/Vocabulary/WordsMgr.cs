@@ -229,7 +229,7 @@ namespace JKTG.Games.Vocabulary
                         string imgPath = string.Format("{0}Data/Vocabulary/Images/{1}", Engine.Instance.BaseDirectory, element.Value);
                         try
                         {
-                            using (FileStream stream = File.Open(imgPath, FileMode.Open, FileAccess.Read, FileShare.Read))
+                            using (FileStream stream = File.OpenRead(imgPath))
                             {
                                 images.Add(Texture2D.FromStream(Engine.Instance.Graphics.GraphicsDevice, stream));
                             }
