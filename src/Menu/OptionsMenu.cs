@@ -68,7 +68,7 @@ namespace JKTG.Menu
 
         void OptionsMenu_SelectionChanged(ScrollChoice oldChoice, ScrollChoice newChoice)
         {
-            Engine.Instance.Audio.PlaySound(6);
+            Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
         }
 
         ~OptionsMenu()

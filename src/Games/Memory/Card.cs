@@ -176,7 +176,7 @@ namespace JKTG.Games.Memory
                 FlipStatus = eFlipStatus.Shrinking;
                 
                 // Play the flip sound
-                Engine.Instance.Audio.PlaySound(3);
+                Engine.Instance.Audio.PlaySound(AudioConstants.CardFlip);
             }
         }
         #endregion

@@ -161,8 +161,8 @@ namespace JKTG.Games.Memory
         /// <param name="button"></param>
         void BtnAIMenu_Click(Button button)
         {
-            // The AI menu only opens or closes on the player's turn. Otherwise sound 5 plays as a
-            // refusal.
+            // The AI menu only opens or closes on the player's turn. Otherwise the error sound plays
+            // as a refusal.
             if (IsPlayersTurn)
             {
                 // Each button's visibility is flipped individually, so the buttons stay in step
@@ -170,11 +170,11 @@ namespace JKTG.Games.Memory
                 AIButtons.ForEach(delegate(Button b) { b.IsVisible = !b.IsVisible; });
                 
 
-                Engine.Instance.Audio.PlaySound(6);
+                Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
             }
             else
             {
-                Engine.Instance.Audio.PlaySound(5);
+                Engine.Instance.Audio.PlaySound(AudioConstants.Error01);
             }
         }
 
@@ -203,11 +203,11 @@ namespace JKTG.Games.Memory
                 // shown.
                 AIButtons.ForEach(delegate(Button b) { b.IsVisible = !b.IsVisible; });
 
-                Engine.Instance.Audio.PlaySound(6);
+                Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
             }
             else
             {
-                Engine.Instance.Audio.PlaySound(5);
+                Engine.Instance.Audio.PlaySound(AudioConstants.Error01);
             }
         }
 
@@ -409,7 +409,7 @@ namespace JKTG.Games.Memory
                             if (Card1.MatchesCard(Card2))
                             {
                                 //Mark the cards as cleared the cards will fade away
-                                Engine.Instance.Audio.PlaySound(4);
+                                Engine.Instance.Audio.PlaySound(AudioConstants.Correct01);
                                 Card1.MarkCleared(true);
                                 Card2.MarkCleared(true);
                                 // A match earns 5 study points and a miss costs 1. AI moves never
@@ -444,7 +444,7 @@ namespace JKTG.Games.Memory
                         if (Card1.MatchesCard(Card2))
                         {
                             //Mark the cards as cleared the cards will fade away
-                            Engine.Instance.Audio.PlaySound(4);
+                            Engine.Instance.Audio.PlaySound(AudioConstants.Correct01);
                             // Passing false marks the cards as cleared by the AI, which Victory
                             // counts against the player.
                             Card1.MarkCleared(false);
@@ -521,7 +521,7 @@ namespace JKTG.Games.Memory
                     //Nope it don't match so flip the card back around so that it hides its face again.
                     Card1.StartFlip(false);
                     Card2.StartFlip(false);
-                    Engine.Instance.Audio.PlaySound(5);
+                    Engine.Instance.Audio.PlaySound(AudioConstants.Error01);
 
                     //Both cards are unflipped now we need to switch turns
                     //p1 ai1 p2 ai2 ...

@@ -45,12 +45,12 @@ namespace JKTG.Games.Runner
                 Level.Instance.Enemies.Clear();
                 Fader.IsFading = true;
                 ExplodeDelayTimer.Reset();
-                Engine.Instance.Audio.PlaySound(8);
+                Engine.Instance.Audio.PlaySound(AudioConstants.Explosion02);
             }
             //When player attemps to push the bomb again play this sound
             else
             {
-                Engine.Instance.Audio.PlaySound(5);
+                Engine.Instance.Audio.PlaySound(AudioConstants.Error01);
             }
         }
 

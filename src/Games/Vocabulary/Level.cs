@@ -254,27 +254,27 @@ namespace JKTG.Games.Vocabulary
 			// The new flag is written both to the field and to the settings, then saved at once.
 			PracticeBadWords = Player.Instance.Settings.Vocabulary.PracticeBadWords = (BtnPracticeBadWords.ActiveStateIdx == 0);
 			Player.Instance.Save();
-			Engine.Instance.Audio.PlaySound(6);
+			Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
 		}
 
 		private void BtnSpaceSensitive_Click(Button button)
 		{
 			SpaceSensitive = Player.Instance.Settings.Vocabulary.SpaceSensitive = (BtnSpaceSensitive.ActiveStateIdx == 0);
 			Player.Instance.Save();
-			Engine.Instance.Audio.PlaySound(6);
+			Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
 		}
 
 		private void BtnSetWordRange_Click(Button button)
 		{
 			Engine.Instance.ActiveState = new WordRangeMenu(this);
-			Engine.Instance.Audio.PlaySound(6);
+			Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
 		}
 
 		private void BtnAllowSwap_Click(Button button)
 		{
 			AllowSwap = Player.Instance.Settings.Vocabulary.AllowSwap = (BtnAllowSwap.ActiveStateIdx== 0);
 			Player.Instance.Save();
-			Engine.Instance.Audio.PlaySound(6);
+			Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
 		}
 
 		private void BtnDoKana_Click(Button button)
@@ -284,28 +284,28 @@ namespace JKTG.Games.Vocabulary
 			// Restarting resets the input and the round, so the romaji step is added or dropped
 			// straight away.
 			Restart(false);
-			Engine.Instance.Audio.PlaySound(6);
+			Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
 		}
 
 		private void BtnShowInfo_Click(Button button)
 		{
 			ShowExtraInfo = Player.Instance.Settings.Vocabulary.ShowExtraInfo = ( BtnShowInfo.ActiveStateIdx == 0 );
 			Player.Instance.Save();
-			Engine.Instance.Audio.PlaySound(6);
+			Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
 		}
 
 		private void BtnCaseSensitive_Click(Button button)
 		{
 			CaseSenstive = Player.Instance.Settings.Vocabulary.CaseSensitive = ( BtnCaseSensitive.ActiveStateIdx == 0 );
 			Player.Instance.Save();
-			Engine.Instance.Audio.PlaySound(6);
+			Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
 		}
 
 		private void BtnRecycle_Click(Button button)
 		{
 			Player.Instance.Settings.Vocabulary.RecycleBadEntries = !Player.Instance.Settings.Vocabulary.RecycleBadEntries;
 			Player.Instance.Save();
-			Engine.Instance.Audio.PlaySound(6);
+			Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
 		}
 
 		private void BtnHelp_Click(Button button)
@@ -325,7 +325,7 @@ namespace JKTG.Games.Vocabulary
 			// Saves the current mode along with the settings save.
 			Player.Instance.Settings.Vocabulary.Mode = Mode;
 			Player.Instance.Save();
-			Engine.Instance.Audio.PlaySound(7);
+			Engine.Instance.Audio.PlaySound(AudioConstants.Ring);
 		}
 
 		private void BtnChangeMode_Click(Button button)
@@ -341,7 +341,7 @@ namespace JKTG.Games.Vocabulary
 			// for which Restart rebuilds the input or the image grid.
 			NextWord();
 			Restart(false);
-			Engine.Instance.Audio.PlaySound(6);
+			Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
 		}
 
 		/// <summary>
@@ -473,14 +473,14 @@ namespace JKTG.Games.Vocabulary
 									{
 										InputIsRomaji = false;
 										Player.Instance.StudyPoints += 2;
-										Engine.Instance.Audio.PlaySound(4);
+										Engine.Instance.Audio.PlaySound(AudioConstants.Correct01);
 									}
 									else
 									{
 										BadEntry = true;
 										RomajiAttempts++;
 										Player.Instance.StudyPoints -= 1;
-										Engine.Instance.Audio.PlaySound(5);
+										Engine.Instance.Audio.PlaySound(AudioConstants.Error01);
 										WordsMgr.Instance.SelectedWord.WasAnsweredCorrectlyThisRound = false;
 
 										// The third wrong try also costs the hint's 2 SP, for 3 SP
@@ -494,7 +494,7 @@ namespace JKTG.Games.Vocabulary
 								else if (key == Keys.F1)
 								{
 									RomajiHint();
-									Engine.Instance.Audio.PlaySound(7);
+									Engine.Instance.Audio.PlaySound(AudioConstants.Ring);
 								}
 								else if (key == Keys.LeftControl)
 								{ InputRomaji += Player.Instance.Settings.Vocabulary.Extender1; }
@@ -520,7 +520,7 @@ namespace JKTG.Games.Vocabulary
 									if (validatedTranslation != null)
 									{
 										Player.Instance.StudyPoints += 2;
-										Engine.Instance.Audio.PlaySound(4);
+										Engine.Instance.Audio.PlaySound(AudioConstants.Correct01);
 
 										// A perfect word needs no wrong romaji try, no wrong
 										// translation try, no hint, and no earlier showing this round.
@@ -540,7 +540,7 @@ namespace JKTG.Games.Vocabulary
 										BadEntry = true;
 										TranslationsAttempts++;
 										Player.Instance.StudyPoints -= 1;
-										Engine.Instance.Audio.PlaySound(5);
+										Engine.Instance.Audio.PlaySound(AudioConstants.Error01);
 										WordsMgr.Instance.SelectedWord.WasAnsweredCorrectlyThisRound = false;
 
 										if (TranslationsAttempts == 3)
@@ -552,7 +552,7 @@ namespace JKTG.Games.Vocabulary
 								else if (key == Keys.F1)
 								{
 									TranslationHint(); 
-									Engine.Instance.Audio.PlaySound(7);
+									Engine.Instance.Audio.PlaySound(AudioConstants.Ring);
 								}
 								else if (key == Keys.LeftControl)
 								{ InputTranslation += Player.Instance.Settings.Vocabulary.Extender1; }
@@ -604,7 +604,7 @@ namespace JKTG.Games.Vocabulary
 
 
 					if (InputMgr.Instance.Keyboard.IsPressed(Keys.F1))
-					{ ImageHint(); Engine.Instance.Audio.PlaySound(7); }
+					{ ImageHint(); Engine.Instance.Audio.PlaySound(AudioConstants.Ring); }
 				}
 				#endregion
 			}
@@ -657,7 +657,7 @@ namespace JKTG.Games.Vocabulary
 			{
 				// A right pick earns 5 SP. The other images are then cleared from the grid.
 				Player.Instance.StudyPoints += 5;
-				Engine.Instance.Audio.PlaySound(4);
+				Engine.Instance.Audio.PlaySound(AudioConstants.Correct01);
 				if (ImageSelectAttemptCnt == 0 && WordsMgr.Instance.SelectedWord.IsFirstOccuranceThisRound)
 				{ PerfectWordCnt++; }
 				SetEndOfTurn();
@@ -668,7 +668,7 @@ namespace JKTG.Games.Vocabulary
 				BadEntry = true;
 				ImageSelectAttemptCnt++;
 				Player.Instance.StudyPoints -= 1;
-				Engine.Instance.Audio.PlaySound(5);
+				Engine.Instance.Audio.PlaySound(AudioConstants.Error01);
 				// The third wrong pick gives the image hint for a further 3 SP.
 				if (ImageSelectAttemptCnt == 3)
 				{ ImageHint(); }

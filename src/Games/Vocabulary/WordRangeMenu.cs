@@ -158,7 +158,7 @@ namespace JKTG.Games.Vocabulary
             ControlMgr.Instance.Controls = LevelControls;
 
             Engine.Instance.ActiveState = VocLevel;
-            Engine.Instance.Audio.PlaySound(6);
+            Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
 
             GC.Collect();
         }
