@@ -265,9 +265,9 @@ namespace JKTG.Games.Runner
             List<Keys> ReleasedKeys = InputMgr.Instance.Keyboard.GetAllReleasedKeys();
             foreach (Keys key in ReleasedKeys)
             {
-                // Only key codes 65 to 90 (the letters A to Z) are taken, and input is capped at 3
-                // characters. Letters come from released keys, so each key press is recorded once.
-                if ((int)key >= 65 && (int)key <= 90 && InputSB.Length < 3)
+                // Only the letters A to Z are taken, and input is capped at 3 characters. Letters
+                // come from released keys, so each key press is recorded once.
+                if (key >= Keys.A && key <= Keys.Z && InputSB.Length < 3)
                     InputSB.Append(key.ToString());
             }
             if (InputMgr.Instance.Keyboard.IsPressed(Keys.Enter) && InputSB.Length > 0)
@@ -323,7 +323,7 @@ namespace JKTG.Games.Runner
                 Player.Instance.Save();
                 // Saves before leaving, since the study points changed in this level are only held
                 // in memory until then.
-                Engine.Instance.ActiveState = new global::JKTG.Menu.MainMenu(true);
+                Engine.Instance.ActiveState = new JKTG.Menu.MainMenu(true);
             }
 
             // coins
@@ -343,10 +343,10 @@ namespace JKTG.Games.Runner
             ControlMgr.Instance.Update(gameTime);
         }
 
-        public void EnemyDied(Enemy theOneThatdied)
+        public void EnemyDied(Enemy theOneThatDied)
         {
             // time for more spawns
-            if (Enemies.Count == 0 || Enemies.Count == 1 && Enemies[0] == theOneThatdied)
+            if (Enemies.Count == 0 || Enemies.Count == 1 && Enemies[0] == theOneThatDied)
             {
                 // Two or three forced spawns, depending on the range rules of RandomNr.
                 Int32 spawnAmount = XNALib.Maths.RandomNr(2, 3);
