@@ -36,14 +36,14 @@ namespace JKTG
 
             //==Katakana==
             //Check if any chars are defined.
-            var xElement = xDoc.Root.Element("Katakana");
+            var katakanaElement = xDoc.Root.Element("Katakana");
             // The Katakana and Hiragana elements must both be present, though either may be empty;
             // an empty one clears the matching flag.
-            if (xElement.Elements().Count() > 0)
+            if (katakanaElement.Elements().Count() > 0)
             {
                 ContainsKatakana = true;
                 //Add defined chars to preset.
-                foreach (var kanaElement in xElement.Elements())
+                foreach (var kanaElement in katakanaElement.Elements())
                     GlyphsInPreset.Add(GlyphMgr.Instance.Katakana[kanaElement.Attribute("romaji").Value]);
             }
             else
@@ -52,12 +52,12 @@ namespace JKTG
 
             //==Hiragana==
             //Check if any chars are defined
-            var xElement2 = xDoc.Root.Element("Hiragana");
-            if (xElement2.Elements().Count() > 0)
+            var hiraganaElement = xDoc.Root.Element("Hiragana");
+            if (hiraganaElement.Elements().Count() > 0)
             {
                 ContainsHiragana = true;
                 //Add defined chars to preset
-                foreach (var kanaElement in xElement2.Elements())
+                foreach (var kanaElement in hiraganaElement.Elements())
                     GlyphsInPreset.Add(GlyphMgr.Instance.Hiragana[kanaElement.Attribute("romaji").Value]);
             }
             else

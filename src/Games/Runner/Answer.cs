@@ -69,13 +69,13 @@ namespace JKTG.Games.Runner
 
         public void Draw()
         {
-                Rectangle Location_ = new Rectangle(
+                Rectangle drawRect = new Rectangle(
                     (int)(Location.X),
                     (int)(Location.Y), 
                     LayerSize.Width, 
                     LayerSize.Height);
-                Engine.Instance.SpriteBatch.Draw(LayerTexture, Location_, Color.White);
-                Glyph.DrawRomaji(Font, Location_, Color.White);
+                Engine.Instance.SpriteBatch.Draw(LayerTexture, drawRect, Color.White);
+                Glyph.DrawRomaji(Font, drawRect, Color.White);
         }
     }
 }

@@ -82,7 +82,7 @@ namespace JKTG.Games.Vocabulary
 		/// </summary>
 		private int PerfectWordCnt;
 		private bool ShowExtraInfo;
-		private bool CaseSenstive;
+		private bool CaseSensitive;
 		private bool TranslateKana;
 		private bool AllowSwap;
 		private bool SpaceSensitive;
@@ -158,9 +158,9 @@ namespace JKTG.Games.Vocabulary
 				BtnChangeMode.IsVisible = false;
 			}
 
-			CaseSenstive = Player.Instance.Settings.Vocabulary.CaseSensitive;
+			CaseSensitive = Player.Instance.Settings.Vocabulary.CaseSensitive;
 			// State index 1 is the off (red) look. The click handlers read index 0 as on.
-			if (!CaseSenstive)
+			if (!CaseSensitive)
 			{ BtnCaseSensitive.ActiveStateIdx = 1; }
 
 			AllowSwap = Player.Instance.Settings.Vocabulary.AllowSwap;
@@ -296,7 +296,7 @@ namespace JKTG.Games.Vocabulary
 
 		private void BtnCaseSensitive_Click(Button button)
 		{
-			CaseSenstive = Player.Instance.Settings.Vocabulary.CaseSensitive = ( BtnCaseSensitive.ActiveStateIdx == 0 );
+			CaseSensitive = Player.Instance.Settings.Vocabulary.CaseSensitive = ( BtnCaseSensitive.ActiveStateIdx == 0 );
 			Player.Instance.Save();
 			Engine.Instance.Audio.PlaySound(AudioConstants.ButtonClick);
 		}
@@ -704,24 +704,24 @@ namespace JKTG.Games.Vocabulary
 			if (!SpaceSensitive)
 			{ lcInputTranslation = lcInputTranslation.Replace(" ", ""); }
 
-			if (!CaseSenstive)
+			if (!CaseSensitive)
 			{ lcInputTranslation = lcInputTranslation.ToLower(); }
 			
-			foreach (WordTranslation time in WordsMgr.Instance.SelectedWord.Translations) // Case insensitive does now work correctly together with space sensitive
+			foreach (WordTranslation translation in WordsMgr.Instance.SelectedWord.Translations) // Case insensitive does now work correctly together with space sensitive
 			{
-				string lcTranslation = time.Translation;
-				if (!CaseSenstive)
+				string lcTranslation = translation.Translation;
+				if (!CaseSensitive)
 				{
 					if (!SpaceSensitive)
 					{
 						if (lcInputTranslation == lcTranslation.ToLower().Replace(" ", ""))
 						{
 							InputTranslation = lcTranslation;
-							return time;
+							return translation;
 						}
 					}
 					else if (lcInputTranslation == lcTranslation.ToLower())
-					{ return time; }
+					{ return translation; }
 				}
 				else
 				{
@@ -730,11 +730,11 @@ namespace JKTG.Games.Vocabulary
 						if (lcInputTranslation == lcTranslation.Replace(" ", ""))
 						{
 							InputTranslation = lcTranslation;
-							return time;
+							return translation;
 						}
 					}
 					else if (InputTranslation == lcTranslation)
-					{ return time; }
+					{ return translation; }
 				}
 			}
 
@@ -743,38 +743,38 @@ namespace JKTG.Games.Vocabulary
 			// needs two swaps and does not match.
 			if (AllowSwap)
 			{
-				StringBuilder sbICE;
-				if ( CaseSenstive )
-				{ sbICE = new StringBuilder(InputTranslation); }
+				StringBuilder inputSB;
+				if ( CaseSensitive )
+				{ inputSB = new StringBuilder(InputTranslation); }
 				else
-				{ sbICE = new StringBuilder(InputTranslation.ToLower()); }
+				{ inputSB = new StringBuilder(InputTranslation.ToLower()); }
 
 				if (!SpaceSensitive)
-				{ sbICE = sbICE.Replace(" ", ""); }
+				{ inputSB = inputSB.Replace(" ", ""); }
 
 				StringBuilder swappedStrBldr = new StringBuilder(InputTranslation);
-				for (int i = 0; i < sbICE.Length - 1; i++) // sbICE.Length - 1 -> Do not need to swap last entry ... kind've implied in this case... well a bit rambling.
+				for (int i = 0; i < inputSB.Length - 1; i++) // inputSB.Length - 1 -> Do not need to swap last entry ... kind've implied in this case... well a bit rambling.
 				{
-					swappedStrBldr = Misc.SwapCharacters( sbICE, i, i + 1 ); // "oge" -> "ego". "ego" -> "ego"(ge swapped but they are the same, no need to test again) "og" -> "go"
+					swappedStrBldr = Misc.SwapCharacters( inputSB, i, i + 1 ); // "oge" -> "ego". "ego" -> "ego"(ge swapped but they are the same, no need to test again) "og" -> "go"
 					string swappedStr = swappedStrBldr.ToString();
 
-					foreach (WordTranslation time in WordsMgr.Instance.SelectedWord.Translations)
+					foreach (WordTranslation translation in WordsMgr.Instance.SelectedWord.Translations)
 					{
-						string swappedTransl = time.Translation;
-						if (!CaseSenstive)
+						string swappedTransl = translation.Translation;
+						if (!CaseSensitive)
 						{
 							if ( !SpaceSensitive)
 							{
 								if (swappedStr == swappedTransl.ToLower().Replace(" ", ""))
 								{
 									InputTranslation = swappedTransl;
-									return time;
+									return translation;
 								}
 							}
 							else if (swappedStr == swappedTransl.ToLower())
 							{
 								InputTranslation = swappedTransl;
-								return time;
+								return translation;
 							}
 						}
 						else
@@ -784,7 +784,7 @@ namespace JKTG.Games.Vocabulary
 								if (swappedStr == swappedTransl.Replace(" ", ""))
 								{
 									InputTranslation = swappedTransl; //This sets the value to 'move him to save' such that it will keep the correct entry which the validation found.
-									return time;
+									return translation;
 								}
 							}
 							else
@@ -792,7 +792,7 @@ namespace JKTG.Games.Vocabulary
 								if (swappedStr == swappedTransl)
 								{
 									InputTranslation = swappedTransl; //This sets the value to 'move him to save' such that it will keep the correct entry which the validation found.
-									return time;
+									return translation;
 								}
 							}
 						}
@@ -854,7 +854,7 @@ namespace JKTG.Games.Vocabulary
 		private void SetImages()
 		{
 			Images.Clear();
-			int All_Images_Cnt = WordsMgr.Instance.AllImages.Count;
+			int allImagesCnt = WordsMgr.Instance.AllImages.Count;
 			bool tooMuchImg = (WordsMgr.Instance.AllImages.Count - WordsMgr.Instance.SelectedWord.CorrectImages.Count >= MAX_IMAGE_CNT);
 
 			// With at least eight images that are not the word's own, eight distinct ones are
@@ -865,7 +865,7 @@ namespace JKTG.Games.Vocabulary
 
 				for (int i = 0; i < MAX_IMAGE_CNT; )
 				{
-					int idx = Maths.RandomNr(0, All_Images_Cnt - 1);
+					int idx = Maths.RandomNr(0, allImagesCnt - 1);
 					Texture2D image = WordsMgr.Instance.AllImages[idx];
 
 					if (metImages.Contains(idx) || WordsMgr.Instance.SelectedWord.CorrectImages.Contains(image))
@@ -988,8 +988,8 @@ namespace JKTG.Games.Vocabulary
 
 			Engine.Instance.SpriteBatch.DrawString(StudyPointsFont, Player.Instance.StudyPointsShortSB, StudyPointsLocation, Color.Goldenrod);
 			// The word counter is anchored to the bottom-right corner by its measured size.
-			Vector2 SB = StudyPointsFont.MeasureString(WordsMgr.Instance.WordCountingSB);
-			Engine.Instance.SpriteBatch.DrawString(StudyPointsFont, WordsMgr.Instance.WordCountingSB, new Vector2(Engine.Instance.NativeArea.Width - SB.X, Engine.Instance.NativeArea.Height - SB.Y), Color.Goldenrod);
+			Vector2 wordCountSize = StudyPointsFont.MeasureString(WordsMgr.Instance.WordCountingSB);
+			Engine.Instance.SpriteBatch.DrawString(StudyPointsFont, WordsMgr.Instance.WordCountingSB, new Vector2(Engine.Instance.NativeArea.Width - wordCountSize.X, Engine.Instance.NativeArea.Height - wordCountSize.Y), Color.Goldenrod);
 
 			ControlMgr.Instance.Draw();
 			InputMgr.Instance.Mouse.Draw(Engine.Instance.SpriteBatch);

@@ -204,19 +204,19 @@ namespace JKTG.Games.Vocabulary
                         throw new Exception(string.Format("Filename:\"{0}\" Word:\"{1}\" Bad or missing kana:\"{2}\".", filename, wordElement.Element("Translations").Element("Translation").Value, cString));
                 }
 
-                List<WordTranslation> _tr = new List<WordTranslation>();
-                foreach(XElement _tre in wordElement.Element("Translations").Elements("Translation"))
+                List<WordTranslation> translations = new List<WordTranslation>();
+                foreach(XElement translationElement in wordElement.Element("Translations").Elements("Translation"))
                 {
                     // The display attributes are optional and stay null when absent.
                     string extendVal = null;
-                    if (_tre.Attribute("displayExtendVal") != null)
-                        extendVal = _tre.Attribute("displayExtendVal").Value;
+                    if (translationElement.Attribute("displayExtendVal") != null)
+                        extendVal = translationElement.Attribute("displayExtendVal").Value;
 
                     string replaceVal = null;
-                    if (_tre.Attribute("displayReplaceVal") != null)
-                        replaceVal = _tre.Attribute("displayReplaceVal").Value;
+                    if (translationElement.Attribute("displayReplaceVal") != null)
+                        replaceVal = translationElement.Attribute("displayReplaceVal").Value;
                     
-                    _tr.Add(new WordTranslation() { Translation = _tre.Value, ExtendValue = extendVal, ReplaceValue = replaceVal});
+                    translations.Add(new WordTranslation() { Translation = translationElement.Value, ExtendValue = extendVal, ReplaceValue = replaceVal});
                 }
 
                 var imgElement = wordElement.Element("CorrectImages");
@@ -238,7 +238,7 @@ namespace JKTG.Games.Vocabulary
                         {
                             // The message names the word by its first translation, so every word
                             // needs at least one translation.
-                            throw new Exception(string.Format("Could not load image for word \"{3}\" \"{0}\".{1}{2}", imgPath, Environment.NewLine, ex, _tr[0].Translation));
+                            throw new Exception(string.Format("Could not load image for word \"{3}\" \"{0}\".{1}{2}", imgPath, Environment.NewLine, ex, translations[0].Translation));
                         }
                     }
                     // Images are added to the shared list only after all of a word's images have
@@ -258,7 +258,7 @@ namespace JKTG.Games.Vocabulary
                 Word w = new Word(
                                 wordElement.Element("Romaji").Value,
                                 wordElement.Element("Characters").Attribute("alphabet").Value,
-                                _tr,
+                                translations,
                                 kana,
                                 images
                                 );
