@@ -27,8 +27,8 @@ namespace JKTG.Games.Vocabulary
 		private const string TRANSLATION_PREFIX = "Eng:";
 
 		public enum eMode { Type = 1, ImageSelect = 2 }
-		private Level.eMode m_Mode;
-		public Level.eMode Mode { get { return m_Mode; } set { m_Mode = value; ApplyModeChanges(); } }
+		private eMode m_Mode;
+		public eMode Mode { get { return m_Mode; } set { m_Mode = value; ApplyModeChanges(); } }
 		/// <summary>
 		/// Wrong tries on the current word, reset by NextWord. The third wrong try gives a hint.
 		/// </summary>
@@ -70,7 +70,7 @@ namespace JKTG.Games.Vocabulary
 		};
 		private List<Texture2D> Images = new List<Texture2D>(8);
 		private enum ePhase { Normal, EndOfTurn, EndOfAllWords }
-		private Level.ePhase Phase;
+		private ePhase Phase;
 		private StringBuilder EndOfRoundSB = new StringBuilder();
 		/// <summary>
 		/// Set by any wrong try or hint on the current word. NextWord uses it to decide recycling,
@@ -310,7 +310,7 @@ namespace JKTG.Games.Vocabulary
 
 		private void BtnHelp_Click(Button button)
 		{
-			if (Mode == Level.eMode.Type)
+			if (Mode == eMode.Type)
 			{
 				if (InputIsRomaji)
 				{ RomajiHint(); }
@@ -330,10 +330,10 @@ namespace JKTG.Games.Vocabulary
 
 		private void BtnChangeMode_Click(Button button)
 		{
-			if (Mode == Level.eMode.Type)
-			{ Mode = Level.eMode.ImageSelect; }
+			if (Mode == eMode.Type)
+			{ Mode = eMode.ImageSelect; }
 			else
-			{ Mode = Level.eMode.Type; }
+			{ Mode = eMode.Type; }
 
 			Player.Instance.Settings.Vocabulary.Mode = Mode;
 			Player.Instance.Save();
@@ -351,7 +351,7 @@ namespace JKTG.Games.Vocabulary
 		private void RomajiHint()
 		{
 			Player.Instance.StudyPoints -= 2;
-			InputRomaji = WordsMgr.Instance.SelectedWord .Romaji;
+			InputRomaji = WordsMgr.Instance.SelectedWord.Romaji;
 			InputIsRomaji = false;
 			BadEntry = true;
 			WordsMgr.Instance.SelectedWord.WasAnsweredCorrectlyThisRound = false;
@@ -396,7 +396,7 @@ namespace JKTG.Games.Vocabulary
 			PerfectWordCnt = 0;
 			if (!TranslateKana)
 			{ GiveRomaji(); }
-			if (Mode == Level.eMode.ImageSelect)
+			if (Mode == eMode.ImageSelect)
 			{ SetImages(); }
 		}
 
@@ -406,7 +406,7 @@ namespace JKTG.Games.Vocabulary
 		/// </summary>
 		private void ApplyModeChanges()
 		{
-			if (Mode == Level.eMode.Type)
+			if (Mode == eMode.Type)
 			{
 				BtnChangeMode.Texture = Common.str2Tex("Vocabulary/imageUp");
 				BtnChangeMode.HoverTexture = Common.str2Tex("Vocabulary/imageHover");
@@ -453,7 +453,7 @@ namespace JKTG.Games.Vocabulary
 			if (Phase == ePhase.Normal)
 			{
 				#region TYPE MODE
-				if (Mode == Level.eMode.Type)
+				if (Mode == eMode.Type)
 				{
 					// Every key released this frame is handled in order. Several keys can
 					// therefore type, or submit, within one frame.
@@ -504,7 +504,7 @@ namespace JKTG.Games.Vocabulary
 								{ InputRomaji = InputRomaji.Substring(0, InputRomaji.Length - 1); }
 								else if (key == Keys.Delete)
 								{ InputRomaji = string.Empty; }
-								else if (key == Keys.OemTilde) //ยง/~/`( bttm left, above TAB )
+								else if (key == Keys.OemTilde) //§/~/`( bttm left, above TAB )
 								{ /* ignore key */ }
 								else
 								{ InputRomaji = string.Format("{0}{1}", InputRomaji, InputMgr.KeyToString( key )); }
@@ -562,7 +562,7 @@ namespace JKTG.Games.Vocabulary
 								{ InputTranslation = InputTranslation.Substring(0, InputTranslation.Length - 1); }
 								else if (key == Keys.Delete)
 								{ InputTranslation = string.Empty; }
-								else if (key == Keys.OemTilde) //ยง/~/`( bttm left, above TAB )
+								else if (key == Keys.OemTilde) //§/~/`( bttm left, above TAB )
 								{ /* ignore key */ }
 								else
 								{ InputTranslation = string.Format("{0}{1}", InputTranslation, InputMgr.KeyToString( key )); }
@@ -822,7 +822,7 @@ namespace JKTG.Games.Vocabulary
 			{ Restart(PracticeBadWords); }
 
 			#region TYPE MODE
-			if (Mode == Level.eMode.Type)
+			if (Mode == eMode.Type)
 			{
 				InputRomaji = InputTranslation = string.Empty;
 				if (TranslateKana)
@@ -835,7 +835,7 @@ namespace JKTG.Games.Vocabulary
 			#endregion
 
 			#region IMAGE SELECT
-			if (Mode == Level.eMode.ImageSelect)
+			if (Mode == eMode.ImageSelect)
 			{
 				ImageSelectAttemptCnt = 0;
 				SetImages();
@@ -901,8 +901,8 @@ namespace JKTG.Games.Vocabulary
 			{ Engine.Instance.SpriteBatch.Draw(image, Collision.CenterRects(ImageLocations[imageIdx], new Rectangle(0, 0, image.Width, image.Height)), Color.White); }
 			else
 			{
-				float wFactor = (float)ImageLocations[imageIdx].Width / (float)image.Width;
-				float hFactor = (float)ImageLocations[imageIdx].Height /(float)image.Height;
+				float wFactor = (float)ImageLocations[imageIdx].Width / image.Width;
+				float hFactor = (float)ImageLocations[imageIdx].Height / image.Height;
 				float minFactor;
 				if (wFactor < hFactor) { minFactor = wFactor; }
 				else { minFactor = hFactor; }
@@ -928,7 +928,7 @@ namespace JKTG.Games.Vocabulary
 			Engine.Instance.Graphics.GraphicsDevice.Clear(Color.LightGray);
 
 			#region TYPE MODE
-			if (Mode == Level.eMode.Type)
+			if (Mode == eMode.Type)
 			{
 				if (Phase == ePhase.EndOfTurn)
 				{
@@ -958,7 +958,7 @@ namespace JKTG.Games.Vocabulary
 			}
 			#endregion
 			#region IMAGE SELECT
-			if (Mode == Level.eMode.ImageSelect)
+			if (Mode == eMode.ImageSelect)
 			{
 				for (int i = 0; i < Math.Min(MAX_IMAGE_CNT, Images.Count); i++)
 				{

@@ -122,14 +122,12 @@ namespace JKTG.Menu.Library
             else if (newGlyph.LibraryData.Photos.Count == 1)
             {
                 Thumbnail.IsVisible = true;
-                Texture2D tmp;
                 // The file is read at once and the stream closed; the texture remains loaded after
                 // the using block.
                 using (Stream fs = File.Open(newGlyph.LibraryData.Photos[0], FileMode.Open, FileAccess.Read))
                 {
-                    tmp = Texture2D.FromStream(XNALib.Controls.ControlMgr.Instance.SpriteBatch.GraphicsDevice, fs);
+                    Thumbnail.Image = Texture2D.FromStream(XNALib.Controls.ControlMgr.Instance.SpriteBatch.GraphicsDevice, fs);
                 }
-                Thumbnail.Image = tmp;
                 TNScroller.IsVisible = false;
             }
             else
